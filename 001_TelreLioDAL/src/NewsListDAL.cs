@@ -196,11 +196,11 @@ namespace TelreLio.DAL
             string url = "";
             // The page size sent is always 10; the pageSize argument is ignored.
             url = string.Format("&PageSize={0}&PageIndex={1}", 10, pageIndex);
-            // Site path by language: EN gives "en/", CS gives "sc/", and any other value,
+            // Site path by language: EN gives "en/", SC gives "sc/", and any other value,
             // including unset, falls back to "tc/".
             if (Common.CommonAuth.Language == Common.EnumType.Language.EN.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "en/Interface/TelreLio/ArchivesHandler.ashx?type=toparchiveslist" + url);
-            else if (Common.CommonAuth.Language == Common.EnumType.Language.CS.ToString())
+            else if (Common.CommonAuth.Language == Common.EnumType.Language.SC.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "sc/Interface/TelreLio/ArchivesHandler.ashx?type=toparchiveslist" + url);
             else
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "tc/Interface/TelreLio/ArchivesHandler.ashx?type=toparchiveslist" + url);
@@ -221,7 +221,7 @@ namespace TelreLio.DAL
             url = string.Format("&PageSize={0}&PageIndex={1}&keywords={2}&days={3}", 10, pageIndex, System.Web.HttpUtility.UrlEncode(keywords), days);
             if (Common.CommonAuth.Language == Common.EnumType.Language.EN.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "en/Interface/TelreLio/ArchivesHandler.ashx?type=toparchivesquerylist" + url);
-            else if (Common.CommonAuth.Language == Common.EnumType.Language.CS.ToString())
+            else if (Common.CommonAuth.Language == Common.EnumType.Language.SC.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "sc/Interface/TelreLio/ArchivesHandler.ashx?type=toparchivesquerylist" + url);
             else
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "tc/Interface/TelreLio/ArchivesHandler.ashx?type=toparchivesquerylist" + url);
@@ -244,7 +244,7 @@ namespace TelreLio.DAL
             url = string.Format("&typeid={0}&PageSize={1}&PageIndex={2}", typeid, pageSize, pageIndex);
             if (Common.CommonAuth.Language == Common.EnumType.Language.EN.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "en/Interface/TelreLio/ArchivesHandler.ashx?type=archivespagelist" + url);
-            else if (Common.CommonAuth.Language == Common.EnumType.Language.CS.ToString())
+            else if (Common.CommonAuth.Language == Common.EnumType.Language.SC.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "sc/Interface/TelreLio/ArchivesHandler.ashx?type=archivespagelist" + url);
             else
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "tc/Interface/TelreLio/ArchivesHandler.ashx?type=archivespagelist" + url);
@@ -265,7 +265,7 @@ namespace TelreLio.DAL
             url = string.Format("&typeid={0}&PageSize={1}&PageIndex={2}&keywords={3}&days={4}", typeid, pageSize, pageIndex, System.Web.HttpUtility.UrlEncode(keywords), days);
             if (Common.CommonAuth.Language == Common.EnumType.Language.EN.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "en/Interface/TelreLio/ArchivesHandler.ashx?type=archivesquerylist" + url);
-            else if (Common.CommonAuth.Language == Common.EnumType.Language.CS.ToString())
+            else if (Common.CommonAuth.Language == Common.EnumType.Language.SC.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "sc/Interface/TelreLio/ArchivesHandler.ashx?type=archivesquerylist" + url);
             else
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "tc/Interface/TelreLio/ArchivesHandler.ashx?type=archivesquerylist" + url);
@@ -282,7 +282,7 @@ namespace TelreLio.DAL
             url = string.Format("&reid={0}", id);
             if (Common.CommonAuth.Language == Common.EnumType.Language.EN.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "en/Interface/TelreLio/ArctypeHandler.ashx?type=nestedarctypelist" + url);
-            else if (Common.CommonAuth.Language == Common.EnumType.Language.CS.ToString())
+            else if (Common.CommonAuth.Language == Common.EnumType.Language.SC.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "sc/Interface/TelreLio/ArctypeHandler.ashx?type=nestedarctypelist" + url);
             else
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "tc/Interface/TelreLio/ArctypeHandler.ashx?type=nestedarctypelist" + url);
@@ -304,7 +304,7 @@ namespace TelreLio.DAL
             url = string.Format("&id={0}", id);
             if (Common.CommonAuth.Language == Common.EnumType.Language.EN.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "en/Interface/TelreLio/ArchivesHandler.ashx?type=archivescontent" + url);
-            else if (Common.CommonAuth.Language == Common.EnumType.Language.CS.ToString())
+            else if (Common.CommonAuth.Language == Common.EnumType.Language.SC.ToString())
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "sc/Interface/TelreLio/ArchivesHandler.ashx?type=archivescontent" + url);
             else
                 html = Common.CommonFunction.GetHttpRequest(newsurl + "tc/Interface/TelreLio/ArchivesHandler.ashx?type=archivescontent" + url);

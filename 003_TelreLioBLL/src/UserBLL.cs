@@ -3,8 +3,8 @@ using System.Linq;
 using TelreLio.DAL;
 using SelvoFen.Model;
 using System.Data;
-using Framework.Common.Json;
-using Framework.Common.Json.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using TelreLio.Common;
 using TelreLio.Common.LoginAuthType;
 namespace TelreLio.BLL
