@@ -63,7 +63,7 @@ namespace TelreLio
         private int PageSize = 15;
         private int AllPage = 0;
         private string ListType = "";
-        private string PZListType = EnumType.PZType.LegalCode.ToString();
+        private string PZListType = EnumType.PZType.BuyLowSellHigh.ToString();
         private string _CurrentMarketId;
         private bool AllUnRead = false;
         private bool ZZDUnRead = false;
@@ -155,9 +155,9 @@ namespace TelreLio
         {
             this.txtKeyWords.Text = string.Empty;
             DataSet set = new DataSet();
-            if (this.ListType == EnumType.ListType.TimeTable.ToString())
+            if (this.ListType == EnumType.ListType.PZ.ToString())
             {
-                if (this.PZListType == EnumType.PZType.LegalCode.ToString())
+                if (this.PZListType == EnumType.PZType.BuyLowSellHigh.ToString())
                 {
                     set = this.listBll.GetPZNewsList(CommonAuth.AuthCode, this.PageIndex, this.PageSize, this.AllUnRead);
                     if (((set != null) && (set.Tables.Count == 2)) && ((set.Tables[0].Rows.Count > 0) && (this.PageIndex == 1)))
@@ -170,7 +170,7 @@ namespace TelreLio
                     set = this.listBll.GetPZNewsList(CommonAuth.AuthCode, this.PageIndex, this.PageSize, false);
                 }
             }
-            else if (this.ListType == EnumType.ListType.SpeedKnown.ToString())
+            else if (this.ListType == EnumType.ListType.EarlyBird.ToString())
             {
                 set = this.listBll.GetEarlyNewsList(CommonAuth.AuthCode, this.PageIndex, this.PageSize, this.ZZDUnRead);
                 if (((set != null) && (set.Tables.Count == 2)) && ((set.Tables[0].Rows.Count > 0) && (this.PageIndex == 1)))
@@ -178,7 +178,7 @@ namespace TelreLio
                     ZZDUpdateTime.LoadTime = new DateTime?(Convert.ToDateTime(set.Tables[0].Rows[0]["CreateTime"].ToString()));
                 }
             }
-            else if (this.ListType == EnumType.ListType.Decision.ToString())
+            else if (this.ListType == EnumType.ListType.Strategy.ToString())
             {
                 set = this.listBll.GetJcNewsList(CommonAuth.AuthCode, this.PageIndex, this.PageSize, this.JcUnRead);
                 if (((set != null) && (set.Tables.Count == 2)) && ((set.Tables[0].Rows.Count > 0) && (this.PageIndex == 1)))
@@ -219,59 +219,59 @@ namespace TelreLio
                         Title = row["Title"].ToString()
                     };
                     bool flag = row["HadRead"].ToString() != "1";
-                    if (this.ListType == EnumType.ListType.TimeTable.ToString())
+                    if (this.ListType == EnumType.ListType.PZ.ToString())
                     {
                         if (flag)
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\pzread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/pzread.png");
                         }
                         else
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\pzunread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/pzunread.png");
                         }
                     }
-                    else if (this.ListType == EnumType.ListType.SpeedKnown.ToString())
+                    else if (this.ListType == EnumType.ListType.EarlyBird.ToString())
                     {
                         if (flag)
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\zzdread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/zzdread.png");
                         }
                         else
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\zzdunread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/zzdunread.png");
                         }
                     }
-                    else if (this.ListType == EnumType.ListType.Decision.ToString())
+                    else if (this.ListType == EnumType.ListType.Strategy.ToString())
                     {
                         if (flag)
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\jcread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/jcread.png");
                         }
                         else
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\jcunread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/jcunread.png");
                         }
                     }
                     else if (this.ListType == EnumType.ListType.TopNews.ToString())
                     {
                         if (flag)
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\topread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/topread.png");
                         }
                         else
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\topunread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/topunread.png");
                         }
                     }
                     else if (this.ListType == EnumType.ListType.Markets.ToString())
                     {
                         if (flag)
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\marread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/marread.png");
                         }
                         else
                         {
-                            item.Image = Image.FromFile(Application.StartupPath + @"\Images\marunread.png");
+                            item.Image = Image.FromFile(Application.StartupPath + @"/Images/marunread.png");
                         }
                     }
                     item.Mac = row["CreateTime"].ToString();
@@ -371,11 +371,11 @@ namespace TelreLio
         {
             Console.WriteLine("BindModel");
             NewsModel newsMdl = new NewsModel();
-            if (this.ListType == EnumType.ListType.TimeTable.ToString())
+            if (this.ListType == EnumType.ListType.PZ.ToString())
             {
                 newsMdl = this.listBll.GetPZNewsContent(CommonAuth.AuthCode, Id);
             }
-            else if ((this.ListType == EnumType.ListType.SpeedKnown.ToString()) || (this.ListType == EnumType.ListType.Decision.ToString()))
+            else if ((this.ListType == EnumType.ListType.EarlyBird.ToString()) || (this.ListType == EnumType.ListType.Strategy.ToString()))
             {
                 newsMdl = this.listBll.GetJcZzdModel(CommonAuth.AuthCode, Id);
             }
@@ -597,15 +597,15 @@ namespace TelreLio
                     if (str2.Equals("Y"))
                     {
                         string message = "";
-                        if (this._Language == EnumType.Language.En.ToString())
+                        if (this._Language == EnumType.Language.EN.ToString())
                         {
                             message = "Are you sure to exit?";
                         }
-                        else if (this._Language == EnumType.Language.ZH_CN.ToString())
+                        else if (this._Language == EnumType.Language.SC.ToString())
                         {
                             message = "确定退出系统？";
                         }
-                        else if (this._Language == EnumType.Language.ZH_TW.ToString())
+                        else if (this._Language == EnumType.Language.TC.ToString())
                         {
                             message = "確定退出系統？";
                         }
@@ -626,15 +626,15 @@ namespace TelreLio
                     else
                     {
                         string str4 = "";
-                        if (this._Language == EnumType.Language.En.ToString())
+                        if (this._Language == EnumType.Language.EN.ToString())
                         {
                             str4 = "Select Yes to exit the system, No to minimize to the tray";
                         }
-                        else if (this._Language == EnumType.Language.ZH_CN.ToString())
+                        else if (this._Language == EnumType.Language.SC.ToString())
                         {
                             str4 = "选择【是】退出系统，【否】最小化到托盘";
                         }
-                        else if (this._Language == EnumType.Language.ZH_TW.ToString())
+                        else if (this._Language == EnumType.Language.TC.ToString())
                         {
                             str4 = "選擇【是】退出系統，【否】最小化到托盤";
                         }
@@ -661,12 +661,12 @@ namespace TelreLio
 
         private void imgClose_MouseLeave(object sender, EventArgs e)
         {
-            this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"\Images\close1.png");
+            this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/close1.png");
         }
 
         private void imgClose_MouseMove(object sender, MouseEventArgs e)
         {
-            this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"\Images\close2.png");
+            this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/close2.png");
         }
 
         private void imgMax_Click(object sender, EventArgs e)
@@ -693,12 +693,12 @@ namespace TelreLio
 
         private void imgMax_MouseLeave(object sender, EventArgs e)
         {
-            this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"\Images\max1.png");
+            this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/max1.png");
         }
 
         private void imgMax_MouseMove(object sender, MouseEventArgs e)
         {
-            this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"\Images\max2.png");
+            this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/max2.png");
         }
 
         private void imgMin_Click(object sender, EventArgs e)
@@ -717,12 +717,12 @@ namespace TelreLio
 
         private void imgMin_MouseLeave(object sender, EventArgs e)
         {
-            this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"\Images\min1.png");
+            this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/min1.png");
         }
 
         private void imgMin_MouseMove(object sender, MouseEventArgs e)
         {
-            this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"\Images\min2.png");
+            this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/min2.png");
         }
 
         private void panel1_MouseDown(object sender, MouseEventArgs e)
@@ -1408,15 +1408,15 @@ namespace TelreLio
                     this.Width = 0x47e;
                     this.splitContainer1.SplitterDistance = 260;
                     base.StartPosition = FormStartPosition.CenterScreen;
-                    if (CommonAuth.Language == EnumType.Language.En.ToString())
+                    if (CommonAuth.Language == EnumType.Language.EN.ToString())
                     {
                         this.cbLanguage.SelectedIndex = 0;
                     }
-                    else if (CommonAuth.Language == EnumType.Language.ZH_CN.ToString())
+                    else if (CommonAuth.Language == EnumType.Language.SC.ToString())
                     {
                         this.cbLanguage.SelectedIndex = 1;
                     }
-                    else if (CommonAuth.Language == EnumType.Language.ZH_TW.ToString())
+                    else if (CommonAuth.Language == EnumType.Language.TC.ToString())
                     {
                         this.cbLanguage.SelectedIndex = 2;
                     }
@@ -1427,7 +1427,7 @@ namespace TelreLio
                     this.btn_Next.ForeColor = Color.Gray;
                     this.btn_Pre.ForeColor = Color.Gray;
                     this.webBrowser1.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Left) | AnchorStyles.Right) | AnchorStyles.Top;
-                    string strResult = string.Format("{0}\\Forms\\ShowNews.html", Application.StartupPath);
+                    string strResult = string.Format("{0}/Forms/ShowNews.html", Application.StartupPath);
                     this.webBrowser1.Url = new Uri(strResult);
                     this.lbNoList.Visible = false;
                     this.lbNoList.BackColor = Color.White;
@@ -1438,7 +1438,7 @@ namespace TelreLio
                     this.Timer_Refresh.Interval = 0x7530;
                     this.Timer_Refresh.Tick += new EventHandler(this.Timer_Refresh_Tick);
                     this.Timer_Refresh.Start();
-                    this.lbUser.Text = LoginAuthType.Loginer.CurrentUser.Account;
+                    this.lbUser.Text = Common.LoginAuthType.Loginer.CurrentUser.Account;
                 }
                 catch (Exception exception)
                 {
@@ -1514,11 +1514,11 @@ namespace TelreLio
         private void NavigationContent(HTMLDocument document, IHTMLDOMNode node)
         {
             string str = ">";
-            if (this.ListType == EnumType.ListType.SpeedKnown.ToString())
+            if (this.ListType == EnumType.ListType.EarlyBird.ToString())
             {
                 str = ">";
             }
-            else if (this.ListType == EnumType.ListType.Decision.ToString())
+            else if (this.ListType == EnumType.ListType.Strategy.ToString())
             {
                 str = "○";
             }
@@ -1718,7 +1718,7 @@ namespace TelreLio
                         {
                             continue;
                         }
-                        if (model.ListType == EnumType.ListType.TimeTable.ToString())
+                        if (model.ListType == EnumType.ListType.PZ.ToString())
                         {
                             set = this.listBll.GetPZMaxId(model.Name);
                             if (((set != null) && (set.Tables.Count > 0)) && (set.Tables[0].Rows.Count > 0))
@@ -1732,15 +1732,15 @@ namespace TelreLio
                                         if (time > PZUpdateTime.LastUpdateTime)
                                         {
                                             string message = "";
-                                            if (this._Language == EnumType.Language.En.ToString())
+                                            if (this._Language == EnumType.Language.EN.ToString())
                                             {
                                                 message = "You've got new message for Buy-Low-Sell-High";
                                             }
-                                            else if (this._Language == EnumType.Language.ZH_CN.ToString())
+                                            else if (this._Language == EnumType.Language.SC.ToString())
                                             {
                                                 message = "【盘中信息】有新消息";
                                             }
-                                            else if (this._Language == EnumType.Language.ZH_TW.ToString())
+                                            else if (this._Language == EnumType.Language.TC.ToString())
                                             {
                                                 message = "【盤中信息】有新消息";
                                             }
@@ -1750,7 +1750,7 @@ namespace TelreLio
                                             {
                                                 for (int k = 0; k < this.groupList.Count; k++)
                                                 {
-                                                    if (this.groupList[k].ListType == EnumType.ListType.TimeTable.ToString())
+                                                    if (this.groupList[k].ListType == EnumType.ListType.PZ.ToString())
                                                     {
                                                         this.bar_Menu.Groups[k].hadNew = true;
                                                     }
@@ -1774,7 +1774,7 @@ namespace TelreLio
                                 }
                             }
                         }
-                        else if (model.ListType == EnumType.ListType.SpeedKnown.ToString())
+                        else if (model.ListType == EnumType.ListType.EarlyBird.ToString())
                         {
                             set = this.listBll.GetZzdMaxId(model.Name);
                             if (((set != null) && (set.Tables.Count > 0)) && (set.Tables[0].Rows.Count > 0))
@@ -1788,7 +1788,7 @@ namespace TelreLio
                                         if (time7 > ZZDUpdateTime.LastUpdateTime)
                                         {
                                             string str5;
-                                            if (this._Language == EnumType.Language.En.ToString())
+                                            if (this._Language == EnumType.Language.EN.ToString())
                                             {
                                                 str5 = "You've got new message for Early Bird";
                                             }
@@ -1802,7 +1802,7 @@ namespace TelreLio
                                             {
                                                 for (int i = 0; i < this.groupList.Count; i++)
                                                 {
-                                                    if (this.groupList[i].ListType == EnumType.ListType.SpeedKnown.ToString())
+                                                    if (this.groupList[i].ListType == EnumType.ListType.EarlyBird.ToString())
                                                     {
                                                         this.bar_Menu.Groups[i].hadNew = true;
                                                     }
@@ -1826,7 +1826,7 @@ namespace TelreLio
                                 }
                             }
                         }
-                        else if (model.ListType == EnumType.ListType.Decision.ToString())
+                        else if (model.ListType == EnumType.ListType.Strategy.ToString())
                         {
                             set = this.listBll.GetJcMaxId(model.Name);
                             if (((set != null) && (set.Tables.Count > 0)) && (set.Tables[0].Rows.Count > 0))
@@ -1840,15 +1840,15 @@ namespace TelreLio
                                         if (time9 > JCUpdateTime.LastUpdateTime)
                                         {
                                             string message = "";
-                                            if (this._Language == EnumType.Language.En.ToString())
+                                            if (this._Language == EnumType.Language.EN.ToString())
                                             {
                                                 message = "You've got  new message for Strategy";
                                             }
-                                            else if (this._Language == EnumType.Language.ZH_CN.ToString())
+                                            else if (this._Language == EnumType.Language.SC.ToString())
                                             {
                                                 message = "【决策参考】有新消息";
                                             }
-                                            else if (this._Language == EnumType.Language.ZH_TW.ToString())
+                                            else if (this._Language == EnumType.Language.TC.ToString())
                                             {
                                                 message = "【決策參考】有新消息";
                                             }
@@ -1858,7 +1858,7 @@ namespace TelreLio
                                             {
                                                 for (int m = 0; m < this.groupList.Count; m++)
                                                 {
-                                                    if (this.groupList[m].ListType == EnumType.ListType.Decision.ToString())
+                                                    if (this.groupList[m].ListType == EnumType.ListType.Strategy.ToString())
                                                     {
                                                         this.bar_Menu.Groups[m].hadNew = true;
                                                     }
@@ -1896,15 +1896,15 @@ namespace TelreLio
                                         if (time4 > MarketUpdateTime.LastUpdateTime)
                                         {
                                             string message = "";
-                                            if (this._Language == EnumType.Language.En.ToString())
+                                            if (this._Language == EnumType.Language.EN.ToString())
                                             {
                                                 message = "You've got new message for Markets";
                                             }
-                                            else if (this._Language == EnumType.Language.ZH_CN.ToString())
+                                            else if (this._Language == EnumType.Language.SC.ToString())
                                             {
                                                 message = "【市场信息】有新消息";
                                             }
-                                            else if (this._Language == EnumType.Language.ZH_TW.ToString())
+                                            else if (this._Language == EnumType.Language.TC.ToString())
                                             {
                                                 message = "【市場信息】有新消息";
                                             }
@@ -2029,15 +2029,15 @@ namespace TelreLio
             try
             {
                 string message = "";
-                if (this._Language == EnumType.Language.En.ToString())
+                if (this._Language == EnumType.Language.EN.ToString())
                 {
                     message = "Are you sure to exit?";
                 }
-                else if (this._Language == EnumType.Language.ZH_CN.ToString())
+                else if (this._Language == EnumType.Language.SC.ToString())
                 {
                     message = "确定退出系统？";
                 }
-                else if (this._Language == EnumType.Language.ZH_TW.ToString())
+                else if (this._Language == EnumType.Language.TC.ToString())
                 {
                     message = "確定退出系統？";
                 }
@@ -2083,15 +2083,15 @@ namespace TelreLio
         public void SearchData()
         {
             DataSet set = new DataSet();
-            if (this.ListType == EnumType.ListType.TimeTable.ToString())
+            if (this.ListType == EnumType.ListType.PZ.ToString())
             {
                 set = this.listBll.GetPZNewsListQuery(CommonAuth.AuthCode, this.PageIndex, this.PageSize, CommonAuth.SearchDays, this.txtKeyWords.Text.Trim());
             }
-            else if (this.ListType == EnumType.ListType.SpeedKnown.ToString())
+            else if (this.ListType == EnumType.ListType.EarlyBird.ToString())
             {
                 set = this.listBll.GetEarlyNewsListQuery(CommonAuth.AuthCode, this.PageIndex, this.PageSize, CommonAuth.SearchDays, this.txtKeyWords.Text.Trim());
             }
-            else if (this.ListType == EnumType.ListType.Decision.ToString())
+            else if (this.ListType == EnumType.ListType.Strategy.ToString())
             {
                 set = this.listBll.GetJcNewsListQuery(CommonAuth.AuthCode, this.PageIndex, this.PageSize, CommonAuth.SearchDays, this.txtKeyWords.Text.Trim());
             }
@@ -2144,15 +2144,15 @@ namespace TelreLio
                 IniFile file = new IniFile(iNI_CONFIG_PATH);
                 if (this.cbLanguage.SelectedIndex == 0)
                 {
-                    CommonAuth.Language = EnumType.Language.En.ToString();
+                    CommonAuth.Language = EnumType.Language.EN.ToString();
                 }
                 else if (this.cbLanguage.SelectedIndex == 1)
                 {
-                    CommonAuth.Language = EnumType.Language.ZH_CN.ToString();
+                    CommonAuth.Language = EnumType.Language.SC.ToString();
                 }
                 else if (this.cbLanguage.SelectedIndex == 2)
                 {
-                    CommonAuth.Language = EnumType.Language.ZH_TW.ToString();
+                    CommonAuth.Language = EnumType.Language.TC.ToString();
                 }
                 this.BindMenu(CommonAuth.Language);
                 file.IniWriteValue("LoginWindow", "Language", CommonAuth.Language);
@@ -2163,23 +2163,23 @@ namespace TelreLio
         private void SetLanguage()
         {
             string str = CommonAuth.Language;
-            if (str == EnumType.Language.En.ToString())
+            if (str == EnumType.Language.EN.ToString())
             {
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo("en");
                 this.ApplyResource();
             }
-            else if (str == EnumType.Language.ZH_CN.ToString())
+            else if (str == EnumType.Language.SC.ToString())
             {
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo("zh-CHS");
                 this.ApplyResource();
             }
-            else if (str == EnumType.Language.ZH_TW.ToString())
+            else if (str == EnumType.Language.TC.ToString())
             {
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo("zh-CHT");
                 this.ApplyResource();
             }
             this._Language = str;
-            this.lbUser.Text = LoginAuthType.Loginer.CurrentUser.Account;
+            this.lbUser.Text = Common.LoginAuthType.Loginer.CurrentUser.Account;
         }
 
         private void ApplyResource()
@@ -2241,10 +2241,10 @@ namespace TelreLio
                     group1.Id = model.Id;
                     group1.Enable = model.IsEnable;
                     group1.key = model.key;
-                    if ((model.ListType == EnumType.ListType.TimeTable.ToString()) && model.IsEnable)
+                    if ((model.ListType == EnumType.ListType.PZ.ToString()) && model.IsEnable)
                     {
                         CommonAuth.AuthCode = model.Name;
-                        this.ListType = EnumType.ListType.TimeTable.ToString();
+                        this.ListType = EnumType.ListType.PZ.ToString();
                     }
                     if (model.childList != null)
                     {
@@ -2309,7 +2309,7 @@ namespace TelreLio
                 DataSet set = new DataSet();
                 foreach (MenuModel model in this.groupList)
                 {
-                    if (model.ListType == EnumType.ListType.TimeTable.ToString())
+                    if (model.ListType == EnumType.ListType.PZ.ToString())
                     {
                         set = this.listBll.GetPZMaxId(model.Name);
                         if ((set != null) && (set.Tables[0].Rows.Count > 0))
@@ -2322,7 +2322,7 @@ namespace TelreLio
                             }
                         }
                     }
-                    else if (model.ListType == EnumType.ListType.SpeedKnown.ToString())
+                    else if (model.ListType == EnumType.ListType.EarlyBird.ToString())
                     {
                         set = this.listBll.GetZzdMaxId(model.Name);
                         if ((set != null) && (set.Tables[0].Rows.Count > 0))
@@ -2335,7 +2335,7 @@ namespace TelreLio
                             }
                         }
                     }
-                    else if (model.ListType == EnumType.ListType.Decision.ToString())
+                    else if (model.ListType == EnumType.ListType.Strategy.ToString())
                     {
                         set = this.listBll.GetJcMaxId(model.Name);
                         if ((set != null) && (set.Tables[0].Rows.Count > 0))

@@ -137,25 +137,25 @@ namespace TelreLio.BaseControl
             ListBoxItem item = (ListBoxItem)SelectedItem;
             if (item != null)
             {
-                if (ListType == EnumType.ListType.Published.ToString())
+                if (ListType == EnumType.ListType.PZ.ToString())
                 {
-                    item.Image = Image.FromFile(Application.StartupPath + "\\Images\\" + "pzread.png");
+                    item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "pzread.png");
                 }
-                else if (ListType == EnumType.ListType.authorization.ToString())//授权管理
+                else if (ListType == EnumType.ListType.EarlyBird.ToString())//授权管理
                 {
-                    item.Image = Image.FromFile(Application.StartupPath + "\\Images\\" + "zzdread.png");
+                    item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "zzdread.png");
                 }
-                else if (ListType == EnumType.ListType.checkout.ToString())//查看下载
+                else if (ListType == EnumType.ListType.Strategy.ToString())//查看下载
                 {
-                    item.Image = Image.FromFile(Application.StartupPath + "\\Images\\" + "jcread.png");
+                    item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "jcread.png");
                 }
-                else if (ListType == EnumType.ListType.top.ToString())//上边
+                else if (ListType == EnumType.ListType.TopNews.ToString())//上边
                 {
-                    item.Image = Image.FromFile(Application.StartupPath + "\\Images\\" + "topread.png");
+                    item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "topread.png");
                 }
-                else if (ListType == EnumType.ListType.mar.ToString())//中间
+                else if (ListType == EnumType.ListType.Markets.ToString())//中间
                 {
-                    item.Image = Image.FromFile(Application.StartupPath + "\\Images\\" + "marread.png");
+                    item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "marread.png");
                 }
             }
             this.Invalidate();
