@@ -177,11 +177,13 @@ namespace TelreLio.BLL
                 return model;
             string status = Text(objs["Status"]);
             JObject data = objs["Model"] as JObject;
-            if (status != "0" || data == null)
+            if (status != "0")
             {
                 model.Remarks = status;
                 return model;
             }
+            if (data == null)
+                return model;
             model.Id = Text(data["Id"]);
             model.Title = Text(data["Title"]);
             model.Type = Text(data["Type"]);
