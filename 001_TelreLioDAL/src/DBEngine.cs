@@ -127,10 +127,13 @@ namespace TelreLio.DAL
         /// </summary>
         public void CommitTransaction()
         {
-            // Without a transaction these calls do nothing. The field is not cleared after commit
-            // or rollback, so later commands keep the finished transaction until Close.
+            // Without a transaction these calls do nothing. The field is cleared after commit or
+            // rollback, so later commands run outside the finished transaction.
             if (transtion != null)
+            {
                 transtion.Commit();
+                transtion = null;
+            }
         }
 
         /// <summary>
@@ -139,7 +142,10 @@ namespace TelreLio.DAL
         public void RollbackTransaction()
         {
             if (transtion != null)
+            {
                 transtion.Rollback();
+                transtion = null;
+            }
         }
 
         #endregion
