@@ -115,7 +115,7 @@ namespace TelreLio.BaseControl
             base.OnMeasureItem(e);
             if (Items.Count > 0)
             {
-                Rectangle r = GetItemRectangle(e.Index);
+                Rectangle r = ClientRectangle;
                 StringFormat format = new StringFormat();
                 format.Alignment = StringAlignment.Near; //靠近开头处
                 format.LineAlignment = StringAlignment.Near;
