@@ -218,7 +218,7 @@ namespace TelreLio
                         Id = row["Id"].ToString(),
                         Title = row["Title"].ToString()
                     };
-                    bool flag = row["HadRead"].ToString() != "1";
+                    bool flag = row["HadRead"].ToString() == "1";
                     if (this.ListType == EnumType.ListType.PZ.ToString())
                     {
                         if (flag)
