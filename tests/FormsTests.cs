@@ -417,4 +417,68 @@ public class FormsTests : IDisposable
         FormsUi.Run(() => FormsUi.Call(main, "pExit_Click", null, EventArgs.Empty));
         Assert.True(main.IsDisposed);
     }
+
+    // ---- updater, expired session ----
+
+    /// <summary>Programs this test process started (its children) whose command line names the file.</summary>
+    private static int[] Children(string file)
+    {
+        string self = System.Diagnostics.Process.GetCurrentProcess().Id.ToString();
+        return Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(d => d.All(char.IsDigit)).Where(pid =>
+        {
+            try
+            {
+                string stat = File.ReadAllText("/proc/" + pid + "/stat");
+                return stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] == self
+                    && File.ReadAllText("/proc/" + pid + "/cmdline").Contains(file);
+            }
+            catch (IOException) { return false; }
+        }).Select(int.Parse).ToArray();
+    }
+
+    /// <summary>Waits until the file's program has started and the condition holds, then ends it.</summary>
+    private static int[] WaitForChildren(string file, Func<bool> done)
+    {
+        for (int i = 0; i < 100 && (Children(file).Length == 0 || !done()); i++)
+            Thread.Sleep(100);
+        int[] children = Children(file);
+        foreach (int pid in children)
+            System.Diagnostics.Process.GetProcessById(pid).Kill();
+        return children;
+    }
+
+    [Fact]
+    public void CheckForUpdates_StartsTheUpdaterWithArgument1()
+    {
+        Open("SC");
+        string folder = AppDomain.CurrentDomain.BaseDirectory, log = Path.Combine(folder, "AutoUpdate.log");
+        File.Delete(log);
+        string cwd = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = folder;   // the program runs from its folder
+        try
+        {
+            FormsUi.Run(() => Get<ToolStripMenuItem>("检测更新ToolStripMenuItem").PerformClick());
+        }
+        finally
+        {
+            Environment.CurrentDirectory = cwd;
+        }
+
+        Assert.Single(WaitForChildren("AutoUpdate.exe", () => File.Exists(log)));
+        Assert.Contains("argument: 1", File.ReadAllText(log));
+    }
+
+    [Fact]
+    public void ExpiredToken_WarnsAndStartsTheProgramAgain()
+    {
+        Open("SC");
+        Loginer.CurrentUser.UserToken = "expired";
+
+        FormsUi.Run(() => FormsUi.Call(main, "Timer_Refresh_Tick", null, EventArgs.Empty));
+
+        Assert.Equal("登录已过期，请重新登录", FormsUi.Messages.Single());
+        Assert.Single(WaitForChildren("TelreLio.exe", () => true));
+        FormsUi.Wait(200);
+        Assert.True(main.IsDisposed);
+    }
 }
