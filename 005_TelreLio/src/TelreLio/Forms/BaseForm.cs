@@ -30,6 +30,40 @@ namespace TelreLio.Forms
         }
 
         /// <summary>
+        /// Sets up a small window: white, centred on the screen, out of the taskbar, with the title strip.
+        /// </summary>
+        protected void SetUpSmallWindow(string title, int width, int height)
+        {
+            Text = title;
+            StartPosition = FormStartPosition.CenterScreen;
+            ClientSize = new Size(width, height);
+            BackColor = Color.White;
+            ShowInTaskbar = false;
+            TopMost = CommonAuth.TopMost;
+            AddTitleBar(title);
+        }
+
+        protected Label AddLabel(string text, int left, int top, int width)
+        {
+            Label label = new Label();
+            label.Text = text;
+            label.SetBounds(left, top, width, 20);
+            Controls.Add(label);
+            return label;
+        }
+
+        protected Button AddButton(string name, string text, int left, int top, int width, DialogResult result)
+        {
+            Button button = new Button();
+            button.Name = name;
+            button.Text = text;
+            button.DialogResult = result;
+            button.SetBounds(left, top, width, 28);
+            Controls.Add(button);
+            return button;
+        }
+
+        /// <summary>
         /// The blue title strip of the small windows.
         /// </summary>
         protected Label AddTitleBar(string title)

@@ -18,20 +18,14 @@ namespace TelreLio.Forms
         private CheckBox chkTopMost = new CheckBox();
         private NumericUpDown numSearchDate = new NumericUpDown();
         private CheckBox chkNotice = new CheckBox();
-        private Button btnSave = new Button();
-        private Button btnCancel = new Button();
+        private Button btnSave;
+        private Button btnCancel;
 
         public ConfigForm()
         {
-            Text = LanguageText("Settings", "设置", "設置");
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(340, 270);
-            BackColor = Color.White;
-            ShowInTaskbar = false;
-            TopMost = CommonAuth.TopMost;
-            AddTitleBar(Text);
+            SetUpSmallWindow(LanguageText("Settings", "设置", "設置"), 340, 270);
 
-            AddLabel(LanguageText("Font size", "字体大小", "字體大小"), 50);
+            AddLabel(LanguageText("Font size", "字体大小", "字體大小"), 20, 50, 135);
             cbFontSize.Name = "cbFontSize";
             cbFontSize.DropDownStyle = ComboBoxStyle.DropDownList;
             cbFontSize.Items.AddRange(new object[] {
@@ -40,7 +34,7 @@ namespace TelreLio.Forms
             cbFontSize.SelectedIndex = Math.Max(0, Array.IndexOf(fontSizes, CommonAuth.FontSize));
             Controls.Add(cbFontSize);
 
-            AddLabel(LanguageText("Search days", "搜索天数", "搜索天數"), 85);
+            AddLabel(LanguageText("Search days", "搜索天数", "搜索天數"), 20, 85, 135);
             numSearchDate.Name = "numSearchDate";
             numSearchDate.Minimum = 1;
             numSearchDate.Maximum = 3650;
@@ -53,26 +47,11 @@ namespace TelreLio.Forms
             AddCheck(chkTopMost, "chkTopMost", LanguageText("Keep the window on top", "窗口置顶", "窗口置頂"), 150, CommonAuth.TopMost);
             AddCheck(chkNotice, "chkNotice", LanguageText("Sound for new items", "新消息声音提示", "新消息聲音提示"), 180, CommonAuth.NoticeVoice);
 
-            btnSave.Name = "btnSave";
-            btnSave.Text = LanguageText("Save", "保存", "保存");
-            btnSave.SetBounds(140, 225, 80, 28);
+            btnSave = AddButton("btnSave", LanguageText("Save", "保存", "保存"), 140, 225, 80, DialogResult.None);
             btnSave.Click += new EventHandler(btnSave_Click);
-            Controls.Add(btnSave);
-            btnCancel.Name = "btnCancel";
-            btnCancel.Text = LanguageText("Cancel", "取消", "取消");
-            btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.SetBounds(235, 225, 80, 28);
-            Controls.Add(btnCancel);
+            btnCancel = AddButton("btnCancel", LanguageText("Cancel", "取消", "取消"), 235, 225, 80, DialogResult.Cancel);
             AcceptButton = btnSave;
             CancelButton = btnCancel;
-        }
-
-        private void AddLabel(string text, int top)
-        {
-            Label label = new Label();
-            label.Text = text;
-            label.SetBounds(20, top, 135, 20);
-            Controls.Add(label);
         }
 
         private void AddCheck(CheckBox box, string name, string text, int top, bool value)

@@ -12,13 +12,8 @@ namespace TelreLio.Forms
     {
         private DialogForm(string title, string msg, MessageBoxEx.buttons buttons, MessageBoxEx.msgType type, MessageBoxEx.msgDefaultBtn defaultBtn)
         {
-            Text = title;
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(380, 170);
-            BackColor = Color.White;
-            ShowInTaskbar = false;
+            SetUpSmallWindow(title, 380, 170);
             TopMost = true;
-            AddTitleBar(title);
 
             PictureBox icon = new PictureBox();
             icon.Image = (type == MessageBoxEx.msgType.Question ? SystemIcons.Question : SystemIcons.Information).ToBitmap();
@@ -33,24 +28,14 @@ namespace TelreLio.Forms
             message.TextAlign = ContentAlignment.MiddleLeft;
             Controls.Add(message);
 
-            Button ok = new Button();
-            ok.Name = "btnOK";
-            ok.Text = LanguageText("OK", "确定", "確定");
-            ok.DialogResult = DialogResult.Yes;
-            ok.SetBounds(buttons == MessageBoxEx.buttons.OKCancel ? 190 : 282, 128, 80, 28);
-            Controls.Add(ok);
+            Button ok = AddButton("btnOK", LanguageText("OK", "确定", "確定"), buttons == MessageBoxEx.buttons.OKCancel ? 190 : 282, 128, 80, DialogResult.Yes);
             AcceptButton = ok;
             CancelButton = ok;
             ActiveControl = ok;
 
             if (buttons == MessageBoxEx.buttons.OKCancel)
             {
-                Button cancel = new Button();
-                cancel.Name = "btnCancel";
-                cancel.Text = LanguageText("Cancel", "取消", "取消");
-                cancel.DialogResult = DialogResult.No;
-                cancel.SetBounds(282, 128, 80, 28);
-                Controls.Add(cancel);
+                Button cancel = AddButton("btnCancel", LanguageText("Cancel", "取消", "取消"), 282, 128, 80, DialogResult.No);
                 CancelButton = cancel;
                 if (defaultBtn == MessageBoxEx.msgDefaultBtn.Btn2)
                     ActiveControl = cancel;

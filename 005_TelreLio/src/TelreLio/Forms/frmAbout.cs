@@ -11,12 +11,7 @@ namespace TelreLio.Forms
     {
         public frmAbout()
         {
-            Text = LanguageText("About", "关于", "關於");
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(320, 160);
-            BackColor = Color.White;
-            ShowInTaskbar = false;
-            TopMost = CommonAuth.TopMost;
+            SetUpSmallWindow(LanguageText("About", "关于", "關於"), 320, 160);
 
             Label info = new Label();
             info.Name = "lbInfo";
@@ -24,14 +19,8 @@ namespace TelreLio.Forms
             info.TextAlign = ContentAlignment.MiddleCenter;
             info.SetBounds(10, 45, 300, 60);
             Controls.Add(info);
-            AddTitleBar(Text);
 
-            Button ok = new Button();
-            ok.Name = "btnOK";
-            ok.Text = LanguageText("OK", "确定", "確定");
-            ok.DialogResult = DialogResult.OK;
-            ok.SetBounds(120, 118, 80, 28);
-            Controls.Add(ok);
+            Button ok = AddButton("btnOK", LanguageText("OK", "确定", "確定"), 120, 118, 80, DialogResult.OK);
             AcceptButton = ok;
             CancelButton = ok;
         }

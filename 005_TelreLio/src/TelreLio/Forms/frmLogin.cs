@@ -20,8 +20,8 @@ namespace TelreLio
         private TextBox txtUser = new TextBox();
         private TextBox txtPassword = new TextBox();
         private ComboBox cbLanguage = new ComboBox();
-        private Button btnLogin = new Button();
-        private Button btnClose = new Button();
+        private Button btnLogin;
+        private Button btnClose;
 
         public frmLogin()
         {
@@ -36,16 +36,16 @@ namespace TelreLio
             CommonAuth.Language = Array.IndexOf(languages, iniLanguage) > -1 ? iniLanguage : EnumType.Language.SC.ToString();
             AddTitleBar(LanguageText("Log in", "用户登录", "用戶登錄"));
 
-            AddLabel(LanguageText("User", "用户名", "用戶名"), 58);
+            AddLabel(LanguageText("User", "用户名", "用戶名"), 30, 58, 90);
             txtUser.Name = "txtUser";
             txtUser.SetBounds(120, 55, 210, 24);
             Controls.Add(txtUser);
-            AddLabel(LanguageText("Password", "密码", "密碼"), 98);
+            AddLabel(LanguageText("Password", "密码", "密碼"), 30, 98, 90);
             txtPassword.Name = "txtPassword";
             txtPassword.PasswordChar = '*';
             txtPassword.SetBounds(120, 95, 210, 24);
             Controls.Add(txtPassword);
-            AddLabel(LanguageText("Language", "语言", "語言"), 138);
+            AddLabel(LanguageText("Language", "语言", "語言"), 30, 138, 90);
             cbLanguage.Name = "cbLanguage";
             cbLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
             cbLanguage.Items.AddRange(new object[] { "English", "简体中文", "繁體中文" });
@@ -53,26 +53,11 @@ namespace TelreLio
             cbLanguage.SetBounds(120, 135, 210, 24);
             Controls.Add(cbLanguage);
 
-            btnLogin.Name = "btnLogin";
-            btnLogin.Text = LanguageText("Log in", "登录", "登錄");
-            btnLogin.SetBounds(120, 190, 100, 30);
+            btnLogin = AddButton("btnLogin", LanguageText("Log in", "登录", "登錄"), 120, 190, 100, DialogResult.None);
             btnLogin.Click += new EventHandler(btnLogin_Click);
-            Controls.Add(btnLogin);
-            btnClose.Name = "btnClose";
-            btnClose.Text = LanguageText("Close", "关闭", "關閉");
-            btnClose.DialogResult = DialogResult.Cancel;
-            btnClose.SetBounds(230, 190, 100, 30);
-            Controls.Add(btnClose);
+            btnClose = AddButton("btnClose", LanguageText("Close", "关闭", "關閉"), 230, 190, 100, DialogResult.Cancel);
             AcceptButton = btnLogin;
             CancelButton = btnClose;
-        }
-
-        private void AddLabel(string text, int top)
-        {
-            Label label = new Label();
-            label.Text = text;
-            label.SetBounds(30, top, 90, 20);
-            Controls.Add(label);
         }
 
         private void btnLogin_Click(object sender, EventArgs e)
