@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 using Aspose.Cells;
 using System.Drawing.Printing;
 using System.Linq;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using Aspose.Cells.Rendering;
 using Aspose.Cells.Drawing;
 

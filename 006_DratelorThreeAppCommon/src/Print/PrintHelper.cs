@@ -78,6 +78,8 @@ namespace Dratelor.ThreeApp.Common.Print
             set { _data = value; }
         }
     }
+    public delegate object GetSpecialValueEventHandler(object sender, PrintSpecialValueEventArgs e);
+
     /// <summary>
     /// 针式打印辅助
     /// </summary>
