@@ -543,7 +543,7 @@ namespace Dratelor.ThreeApp.Common
                                                 newrow2 = txt2;
 
                                             length_1 = GetStringLength(newrow2);
-                                            newrow += string.Format("{0}{1}", Environment.NewLine, newrow2);
+                                            newrow += string.Format("{0}{1}", splitstr[0], newrow2);
                                         }
                                         if (j == actionNums - 1) // 只有当前轮次为最后一次时执行
                                         {
@@ -595,6 +595,8 @@ namespace Dratelor.ThreeApp.Common
                                         newrow = newrow.Replace(key, txt);
                                 }
                             }
+                            else
+                                newrow = newrow.Replace(key, txt);
                         }
                         
                     }
@@ -629,14 +631,11 @@ namespace Dratelor.ThreeApp.Common
                                         list_length = array_ilist.Count;//源数据行数
                                     foreach (var item in items)
                                     {
-                                        // This replace changes r_txt itself, so after the first
-                                        // item the {#ROW} tag is gone and every later item shows
-                                        // the first row number.
-                                        r_txt = r_txt.Replace(row_index_tag, row_index.ToString());
+                                        string row_t = r_txt.Replace(row_index_tag, row_index.ToString());
                                         // Each item is filled by a recursive call with is_item
                                         // true, so long values wrap onto copies of the
                                         // TABLE_ROW_ADD row (txt2) instead of blank rows.
-                                        row_txt += FillDataToTmpstring(r_txt, item, width_dic, h_print_model, true, txt2);//递归，将数据填充到正文,  r_txt源表头 item该项的数据
+                                        row_txt += FillDataToTmpstring(row_t, item, width_dic, h_print_model, true, txt2);//递归，将数据填充到正文,  r_txt源表头 item该项的数据
                                         // The separator line (txt3) goes between items only.
                                         // row_index is static and not reset per list, so this
                                         // check matches the list count only when numbering starts
@@ -660,7 +659,7 @@ namespace Dratelor.ThreeApp.Common
                 txt1 = newarray[0];
                 for (int i = 1; i < newarray.Length; i++)
                 {
-                    txt1 += string.Format("{0}{1}", Environment.NewLine, newarray[i]);
+                    txt1 += string.Format("{0}{1}", splitstr[0], newarray[i]);
                 }
                 // Markers and the add/line template blocks are removed, then blank lines are
                 // collapsed once; a run of three newlines keeps one blank line.
