@@ -465,6 +465,7 @@ namespace Dratelor.ThreeApp.Common.Excel
                                 nStep = currStep + (int)(baseStep * iCount);
                                 OnProgressChanged(nStep, null);
                             }
+                            rowCoefficient -= 2;
                             continue;
                         }
 
@@ -518,7 +519,7 @@ namespace Dratelor.ThreeApp.Common.Excel
 
                     // This is reached by lists, by a null value, and by a value that is neither.
                     // In the last case the body rows are kept with their tags as written. An empty
-                    // list leaves through the continue above and never reaches this line.
+                    // list takes off its two marker rows above, before its continue.
                     rowCoefficient -= 2;
                 }
                 else
