@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using Dratelor.ThreeApp.Common.Excel;
 using OfficeOpenXml;
 using Xunit;
@@ -129,6 +130,34 @@ namespace Tests
                 Assert.Equal(1, ws.Drawings.Count);
                 Assert.Equal(0, ws.Drawings[0].From.Row);
                 Assert.Equal(2, ws.Drawings[0].From.Column);
+            }
+        }
+
+        [Fact]
+        public void PictureTagFitsItsMergedCellAndMergedBlockRowsFollowTheList()
+        {
+            string tmp = Template("merged.xlsx", "M", "{Order.Photo#}||", "||", "{#start(Items)}||", "{Name}||", "{#end}||", "end|x|");
+            using (ExcelPackage p = new ExcelPackage(new FileInfo(tmp)))
+            {
+                p.Workbook.Worksheets["M"].Cells["A1:B2"].Merge = true;
+                p.Workbook.Worksheets["M"].Cells["A4:B4"].Merge = true;
+                p.Save();
+            }
+            ExcelSmartMarkers x = new ExcelSmartMarkers();
+            // a picture tag with a size suffix gets its bytes from the handler
+            x.OnReplaceExcelTag += (sender, e) => { if (e.ExcelTagName == "Photo") e.Value = Png(400, 100); };
+            string save = Path.Combine(dir, "merged-out.xlsx");
+
+            x.Export(tmp, save, 0, 0, Bill());
+
+            using (ExcelPackage p = new ExcelPackage(new FileInfo(save)))
+            {
+                ExcelWorksheet ws = p.Workbook.Worksheets["M"];
+                Assert.Equal(new[] { "A1:B2", "A3:B3", "A4:B4" }, ws.MergedCells.Where(m => m != null).OrderBy(m => m).ToArray());
+                Assert.Equal("Ink", ws.Cells["A4"].Value);
+                Assert.Equal("end", ws.Cells["A5"].Value);
+                Assert.Equal(1, ws.Drawings.Count);
+                Assert.True(ws.Drawings[0].To.Row <= 1 && ws.Drawings[0].To.Column <= 1, "the picture stays within A1:B2");
             }
         }
 

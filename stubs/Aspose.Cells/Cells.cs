@@ -1,5 +1,6 @@
 // Part of the Aspose.Cells stand-in (see Workbook.cs): cells, rows, merged ranges and find, over EPPlus.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using OfficeOpenXml;
@@ -44,14 +45,27 @@ namespace Aspose.Cells
             }
         }
 
-        /// <summary>removes every cell's value, formula and format, and the merged ranges</summary>
+        /// <summary>removes every cell's value, formula and format, and the merged ranges; column widths stay</summary>
         public void Clear()
         {
+            Unmerge(1, int.MaxValue);
+            if (Ws.Dimension == null)
+                return;
+            int columns = Ws.Dimension.End.Column;
+            double[] widths = new double[columns + 1];
+            for (int c = 1; c <= columns; c++)
+                widths[c] = Ws.Column(c).Width;
+            Ws.Cells[Ws.Dimension.Address].Clear();
+            for (int c = 1; c <= columns; c++)
+                Ws.Column(c).Width = widths[c];
+        }
+
+        /// <summary>undoes the merged ranges that touch rows first..last (one-based)</summary>
+        void Unmerge(int first, int last)
+        {
             foreach (string merged in Ws.MergedCells.ToArray())
-                if (merged != null)
+                if (merged != null && new ExcelAddress(merged).Start.Row <= last && new ExcelAddress(merged).End.Row >= first)
                     Ws.Cells[merged].Merge = false;
-            if (Ws.Dimension != null)
-                Ws.Cells[Ws.Dimension.Address].Clear();
         }
 
         /// <summary>copies rowNumber whole rows (values, formats, merged ranges, heights) from source, also of another workbook</summary>
@@ -60,9 +74,11 @@ namespace Aspose.Cells
             if (rowNumber <= 0)
                 return;
             ExcelWorksheet src = source.Ws;
+            Unmerge(destinationRowIndex + 1, destinationRowIndex + rowNumber);
             if (src.Dimension != null)
             {
                 int lastColumn = src.Dimension.End.Column;
+                // EPPlus copies the merged ranges of these rows too
                 src.Cells[sourceRowIndex + 1, 1, sourceRowIndex + rowNumber, lastColumn].Copy(Ws.Cells[destinationRowIndex + 1, 1]);
             }
             for (int i = 0; i < rowNumber; i++)
@@ -78,13 +94,38 @@ namespace Aspose.Cells
         /// <summary>removes the row; the rows below move up</summary>
         public void DeleteRow(int rowIndex)
         {
-            Ws.DeleteRow(rowIndex + 1);
+            MoveRows(rowIndex + 1, -1);
         }
 
         /// <summary>inserts an empty row; the row there and those below move down</summary>
         public void InsertRow(int rowIndex)
         {
-            Ws.InsertRow(rowIndex + 1, 1);
+            MoveRows(rowIndex + 1, 1);
+        }
+
+        /// <summary>
+        /// Deletes (by -1) or inserts (by 1) the one-based row. The merged ranges are moved here: EPPlus moves them
+        /// in its list but not in its index, and could then neither undo them nor keep from writing them twice.
+        /// </summary>
+        void MoveRows(int row, int by)
+        {
+            List<ExcelAddress> merges = Ws.MergedCells.Where(m => m != null).Distinct().Select(m => new ExcelAddress(m)).ToList();
+            foreach (ExcelAddress a in merges)
+                Ws.Cells[a.Address].Merge = false;
+            if (by < 0)
+                Ws.DeleteRow(row);
+            else
+                Ws.InsertRow(row, 1);
+            foreach (ExcelAddress a in merges)
+            {
+                int first = a.Start.Row, last = a.End.Row;
+                if (by < 0 && first > row) first--;
+                if (by < 0 && last >= row) last--;
+                if (by > 0 && first >= row) first++;
+                if (by > 0 && last >= row) last++;
+                if (first < last || (first == last && a.Start.Column < a.End.Column))
+                    Ws.Cells[first, a.Start.Column, last, a.End.Column].Merge = true;
+            }
         }
 
         /// <summary>the first cell after previousCell (row by row, null: from A1) whose text contains what</summary>
@@ -118,7 +159,8 @@ namespace Aspose.Cells
             return null;
         }
 
-        // Sizes in pixels: a row is 0.75 pt per pixel; a column is 7 px per character of the default font plus 5 px.
+        // Sizes in pixels: a row is 0.75 pt per pixel; a column width counts characters of the workbook's font
+        // (mdw pixels each, 7 for Calibri 11), as Excel and EPPlus count them: 64 px is 9.140625.
         public void SetRowHeightPixel(int row, int pixels)
         {
             Ws.Row(row + 1).Height = pixels * 0.75;
@@ -131,12 +173,14 @@ namespace Aspose.Cells
 
         public void SetColumnWidthPixel(int column, int pixels)
         {
-            Ws.Column(column + 1).Width = Math.Max(0, (pixels - 5) / 7.0);
+            decimal mdw = Ws.Workbook.MaxFontWidth;
+            Ws.Column(column + 1).Width = (double)(decimal.Truncate(Math.Max(0, pixels) * 256 / mdw) / 256);
         }
 
         public int GetColumnWidthPixel(int column)
         {
-            return (int)Math.Round(Ws.Column(column + 1).Width * 7 + 5);
+            decimal mdw = Ws.Workbook.MaxFontWidth;
+            return (int)decimal.Truncate(((256 * (decimal)Ws.Column(column + 1).Width + decimal.Truncate(128 / mdw)) / 256) * mdw);
         }
     }
 
