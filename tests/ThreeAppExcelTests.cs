@@ -134,9 +134,9 @@ namespace Tests
         }
 
         [Fact]
-        public void PictureTagFitsItsMergedCellAndMergedBlockRowsFollowTheList()
+        public void PictureTagFitsItsMergedCellAndATwoRowBlockKeepsItsMergedRows()
         {
-            string tmp = Template("merged.xlsx", "M", "{Order.Photo#}||", "||", "{#start(Items)}||", "{Name}||", "{#end}||", "end|x|");
+            string tmp = Template("merged.xlsx", "M", "{Order.Photo#}||", "||", "{#start(Items)}||", "{Name}||", "{Qty}||", "{#end}||", "end|x|");
             using (ExcelPackage p = new ExcelPackage(new FileInfo(tmp)))
             {
                 p.Workbook.Worksheets["M"].Cells["A1:B2"].Merge = true;
@@ -153,9 +153,9 @@ namespace Tests
             using (ExcelPackage p = new ExcelPackage(new FileInfo(save)))
             {
                 ExcelWorksheet ws = p.Workbook.Worksheets["M"];
-                Assert.Equal(new[] { "A1:B2", "A3:B3", "A4:B4" }, ws.MergedCells.Where(m => m != null).OrderBy(m => m).ToArray());
-                Assert.Equal("Ink", ws.Cells["A4"].Value);
-                Assert.Equal("end", ws.Cells["A5"].Value);
+                Assert.Equal(new[] { "A1:B2", "A3:B3", "A5:B5" }, ws.MergedCells.Where(m => m != null).OrderBy(m => m).ToArray());
+                // a body of two rows, its tags in the first column
+                Assert.Equal(new object[] { "Pen", 3, "Ink", 12, "end" }, Enumerable.Range(3, 5).Select(r => ws.Cells[r, 1].Value is double d ? (int)d : ws.Cells[r, 1].Value).ToArray());
                 Assert.Equal(1, ws.Drawings.Count);
                 Assert.True(ws.Drawings[0].To.Row <= 1 && ws.Drawings[0].To.Column <= 1, "the picture stays within A1:B2");
             }

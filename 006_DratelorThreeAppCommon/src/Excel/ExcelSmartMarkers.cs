@@ -489,8 +489,8 @@ namespace Dratelor.ThreeApp.Common.Excel
                                 // the sheet being filled.
                                 currentSheet.Cells.CopyRow(srcSheet.Cells, tag.StartRowIndex + 1 + j, sameRow);
                             }
-                            if (0 < sameRow)
-                                prevcell = currentSheet.Cells.GetRow(sameRow - 1)[0]; // 搜寻从特定行开始
+                            if (0 < sameRow - rowCount + 1)
+                                prevcell = currentSheet.Cells.GetRow(sameRow - rowCount)[0]; // 搜寻从特定行开始
                             FillData(currentSheet, objList[i], tag, prevcell);
 
                             if (null != OnProgressChanged)
