@@ -23,12 +23,11 @@ namespace Aspose.Cells.Rendering
     public class SheetRender
     {
         readonly Worksheet sheet;
-        readonly ImageOrPrintOptions options;
 
+        /// <summary>the image options do not change what this text printer writes</summary>
         public SheetRender(Worksheet worksheet, ImageOrPrintOptions options)
         {
             sheet = worksheet;
-            this.options = options;
         }
 
         /// <summary>"prints" the sheet's print area (else its used range) as tab-separated text</summary>
