@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 using Aspose.Cells;
 using System.Drawing.Printing;
 using System.Linq;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using Aspose.Cells.Rendering;
 using Aspose.Cells.Drawing;
 
@@ -465,6 +465,7 @@ namespace Dratelor.ThreeApp.Common.Excel
                                 nStep = currStep + (int)(baseStep * iCount);
                                 OnProgressChanged(nStep, null);
                             }
+                            rowCoefficient -= 2;
                             continue;
                         }
 
@@ -488,8 +489,8 @@ namespace Dratelor.ThreeApp.Common.Excel
                                 // the sheet being filled.
                                 currentSheet.Cells.CopyRow(srcSheet.Cells, tag.StartRowIndex + 1 + j, sameRow);
                             }
-                            if (0 < sameRow)
-                                prevcell = currentSheet.Cells.GetRow(sameRow - 1)[0]; // 搜寻从特定行开始
+                            if (0 < sameRow - rowCount + 1)
+                                prevcell = currentSheet.Cells.GetRow(sameRow - rowCount)[0]; // 搜寻从特定行开始
                             FillData(currentSheet, objList[i], tag, prevcell);
 
                             if (null != OnProgressChanged)
@@ -518,7 +519,7 @@ namespace Dratelor.ThreeApp.Common.Excel
 
                     // This is reached by lists, by a null value, and by a value that is neither.
                     // In the last case the body rows are kept with their tags as written. An empty
-                    // list leaves through the continue above and never reaches this line.
+                    // list takes off its two marker rows above, before its continue.
                     rowCoefficient -= 2;
                 }
                 else
