@@ -40,6 +40,7 @@ public class FormsTests : IDisposable
         if (!File.Exists(Constants.INI_UPDATE_PATH))
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "update.ini"), Constants.INI_UPDATE_PATH);
         programType.GetMethod("IniData", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        CommonAuth.AutoUpdate = false;   // only the updater's test fetches it
         FormsUi.Messages.Clear();
         FormsUi.Answer = DialogResult.Yes;
         FormsUi.Handler = null;
@@ -156,14 +157,18 @@ public class FormsTests : IDisposable
     public void Login_WithAutoUpdate_FetchesTheUpdater()
     {
         // the path as Constants.Update makes it (the test runner's base folder has no closing separator)
-        string updater = AppDomain.CurrentDomain.BaseDirectory + "AutoUpdate.exe";
-        File.Delete(updater);
+        string updater = AppDomain.CurrentDomain.BaseDirectory + "AutoUpdate.exe", kept = updater + ".kept";
+        File.Delete(kept);
+        if (File.Exists(updater))
+            File.Move(updater, kept);
         CommonAuth.AutoUpdate = true;
 
         LoginWith("demo", "demo123", 1);
 
         Assert.True(File.Exists(updater));
         File.Delete(updater);
+        if (File.Exists(kept))
+            File.Move(kept, updater);
     }
 
     // ---- menu and lists ----
