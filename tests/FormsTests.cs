@@ -338,6 +338,7 @@ public class FormsTests : IDisposable
         Assert.Equal("EN", CommonAuth.Language);
         Assert.Equal("EN", new IniFile(Constants.INI_CONFIG_PATH).IniReadValue("LoginWindow", "Language"));
         Assert.Equal("Top News(T)", Bar.Groups[0].Title);
+        Assert.True(FormsUi.Run(() => Bar.Groups.All(g => g.Enable)));
         Assert.Equal("Next", Get<Button>("btn_Next").Text);
         Assert.NotEmpty(Titles());
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -70,8 +71,14 @@ public class NewsServiceTests
         Assert.Equal("guest", Loginer.CurrentUser.Account);
         Assert.Equal("2", Loginer.CurrentUser.UserID);
         Assert.False(string.IsNullOrEmpty(Loginer.CurrentUser.UserToken));
-        Assert.Equal(new[] { "SC-TOPNEWS", "SC-BLSH-3", "SC-EARLYBIRD", "SC-MARKETS-24" },
-            CommonFunction.dtRightMenu.Rows.Cast<DataRow>().Select(r => r["authCode"].ToString()).ToArray());
+        Assert.Equal(new[] { "SC-TOPNEWS", "SC-BLSH-3", "SC-EARLYBIRD", "SC-MARKETS-24", "EN-TOPNEWS" },
+            CommonFunction.dtRightMenu.Rows.Cast<DataRow>().Select(r => r["authCode"].ToString()).Take(5).ToArray());
+        // the menu enables just the granted entries; a granted Markets entry takes its category id
+        List<MenuModel> menu = MenuTools.GetRigthMenu("SC");
+        Assert.Equal(new[] { true, false, true, false, false }, menu.Select(m => m.IsEnable).ToArray());
+        Assert.Equal(new[] { true, false, false, false, false, false }, menu[1].childList.Select(m => m.IsEnable).ToArray());
+        Assert.Equal("24", menu[4].childList[0].Id);
+        Assert.False(menu[4].childList[1].IsEnable);
     }
 
     [Theory]

@@ -159,11 +159,11 @@ namespace NewsServer
             ctx.Response.Close(body, false);
         }
 
-        /// <summary>Checks name and password; the token lasts tokenExpires seconds. The authList holds the
-        /// user's codes for the asked language (all of them when none is asked).</summary>
+        /// <summary>Checks name and password; the token lasts tokenExpires seconds. The authList holds all the
+        /// user's codes, in every language, since the program switches language without logging in again.</summary>
         JObject Login(NameValueCollection q)
         {
-            string loginId = q["loginid"], password = q["password"], language = (q["language"] ?? "").ToUpperInvariant();
+            string loginId = q["loginid"], password = q["password"];
             JObject user = string.IsNullOrEmpty(loginId) ? null
                 : data["Users"].OfType<JObject>().FirstOrDefault(u => (string)u["loginAccount"] == loginId && (string)u["password"] == password);
             if (user == null)
@@ -176,8 +176,6 @@ namespace NewsServer
             JArray authList = new JArray();
             foreach (string code in user["authCodes"].Select(c => (string)c))
             {
-                if (language.Length > 0 && !code.StartsWith(language + "-"))
-                    continue;
                 string parent = "";
                 string[] c = code.Split('-');
                 if (c.Length == 3 && c[1] == "BLSH" && c[2] != "0")
