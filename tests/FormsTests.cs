@@ -424,6 +424,79 @@ public class FormsTests : IDisposable
         Assert.True(main.IsDisposed);
     }
 
+    /// <summary>The point of the control (client coordinates) on the screen.</summary>
+    private Point OnScreen(string control, int x, int y)
+    {
+        return FormsUi.Run(() => Get<Control>(control).PointToScreen(new Point(x, y)));
+    }
+
+    /// <summary>Moves the real pointer and presses its buttons (xdotool) once the main window is on the screen.</summary>
+    private static void Pointer(string arguments)
+    {
+        FormsUi.Pointer("search --sync --onlyvisible --name ^TelreLio$ " + arguments);
+    }
+
+    /// <summary>Waits (at most 5 s) until the condition holds on the UI thread.</summary>
+    private static void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 50 && !FormsUi.Run(condition); i++)
+            Thread.Sleep(100);
+    }
+
+    [Fact]
+    public void Maximise_ByButtonThenRestoreByTitleDoubleClick()
+    {
+        using (FormsUi.WindowManager())
+        {
+            Open("SC");
+            Point max = OnScreen("imgMax", 15, 15);
+            Pointer("mousemove " + max.X + " " + max.Y + " click 1");
+            Until(() => main.WindowState == FormWindowState.Maximized);
+            Assert.Equal(FormWindowState.Maximized, FormsUi.Run(() => main.WindowState));
+            Assert.Equal(Screen.PrimaryScreen.WorkingArea.Size, FormsUi.Run(() => main.Size));
+
+            Point title = OnScreen("panel1", 600, 20);
+            Pointer("mousemove " + title.X + " " + title.Y + " click --repeat 2 --delay 80 1");
+            Until(() => main.WindowState == FormWindowState.Normal);
+            Assert.Equal(FormWindowState.Normal, FormsUi.Run(() => main.WindowState));
+            Assert.Equal(new Size(1150, 700), FormsUi.Run(() => main.Size));
+        }
+    }
+
+    [Fact]
+    public void Minimise_ByButton()
+    {
+        using (FormsUi.WindowManager())
+        {
+            Open("SC");
+            Point min = OnScreen("imgMin", 15, 15);
+            Pointer("mousemove " + min.X + " " + min.Y + " click 1");
+            Until(() => main.WindowState == FormWindowState.Minimized);
+            Assert.Equal(FormWindowState.Minimized, FormsUi.Run(() => main.WindowState));
+        }
+    }
+
+    [Fact]
+    public void Move_ByDraggingTheTitle()
+    {
+        Open("SC");
+        Point start = FormsUi.Run(() => main.Location), from = OnScreen("panel1", 600, 20), moved = new Point(start.X - 30, start.Y + 40);
+        Pointer("mousemove " + from.X + " " + from.Y + " mousedown 1 mousemove " + (from.X - 30) + " " + (from.Y + 40) + " mouseup 1");
+        Until(() => main.Location == moved);
+        Assert.Equal(moved, FormsUi.Run(() => main.Location));
+    }
+
+    [Fact]
+    public void Resize_ByDraggingTheBottomRightEdge()
+    {
+        Open("SC");
+        Size start = FormsUi.Run(() => main.Size), resized = new Size(start.Width - 102, start.Height - 82);
+        Point from = FormsUi.Run(() => Get<Control>("panel4").PointToScreen(new Point(Get<Control>("panel4").Width - 2, Get<Control>("panel4").Height - 2)));
+        Pointer("mousemove " + from.X + " " + from.Y + " mousedown 1 mousemove " + (from.X - 100) + " " + (from.Y - 80) + " mouseup 1");
+        Until(() => main.Size == resized);   // the pointer ends 100, 80 inside the corner it took 2, 2 inside
+        Assert.Equal(resized, FormsUi.Run(() => main.Size));
+    }
+
     // ---- updater, expired session ----
 
     /// <summary>Programs this test process started (its children) whose command line names the file.</summary>

@@ -1,6 +1,7 @@
 // Test helper: runs the program's windows on one UI thread with a message loop, answers the modal
 // windows they open (the program's message box by its OK or cancel button, other dialogs by a
-// handler the test sets) and reads and calls the forms' private members.
+// handler the test sets) and reads and calls the forms' private members; moves the real pointer
+// (xdotool) and starts a window manager (openbox) on the display for the window's maximise and minimise.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -124,5 +125,57 @@ public static class FormsUi
         Message msg = new Message();
         MethodInfo m = typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
         return (bool)m.Invoke(form, new object[] { msg, keys });
+    }
+
+    /// <summary>Runs xdotool with the arguments (the real pointer and buttons) and waits for it.</summary>
+    public static void Pointer(string arguments)
+    {
+        using (System.Diagnostics.Process xdotool = System.Diagnostics.Process.Start(
+            new System.Diagnostics.ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }))
+        {
+            if (!xdotool.WaitForExit(5000))
+                xdotool.Kill();
+            Require(xdotool.WaitForExit(1000) && xdotool.ExitCode == 0, "xdotool " + arguments);
+        }
+    }
+
+    /// <summary>Starts openbox on the display and waits until it runs; disposing ends it.</summary>
+    /// <remarks>Mono's X11 driver reads the 32-bit atoms of _NET_WM_STATE 4 bytes apart, but Xlib hands
+    /// them 8 bytes apart on 64-bit machines, so it sees only the first half of the list: with openbox's
+    /// plain [MAXIMIZED_VERT, MAXIMIZED_HORZ] a maximised form still reads Normal. Openbox told to draw
+    /// no frame (the borderless MainForm has none anyway) adds a third atom, and both are seen.</remarks>
+    public static IDisposable WindowManager()
+    {
+        string started = Path.Combine(Path.GetTempPath(), "openbox-" + Guid.NewGuid().ToString("N"));
+        File.WriteAllText(started + ".xml", "<openbox_config xmlns=\"http://openbox.org/3.4/rc\"><applications>"
+            + "<application class=\"*\"><decor>no</decor></application></applications></openbox_config>");
+        System.Diagnostics.Process openbox = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("openbox",
+            "--sm-disable --config-file " + started + ".xml --startup \"touch " + started + "\"") { UseShellExecute = false, RedirectStandardError = true });
+        openbox.ErrorDataReceived += (s, e) => { };   // its notes (no menu file) stay out of the test output
+        openbox.BeginErrorReadLine();
+        for (int i = 0; i < 50 && !File.Exists(started); i++)
+            Thread.Sleep(100);
+        Require(File.Exists(started), "openbox did not start");
+        File.Delete(started);
+        File.Delete(started + ".xml");
+        return new Ending(() =>
+        {
+            openbox.Kill();
+            openbox.WaitForExit(5000);
+            openbox.Dispose();
+        });
+    }
+
+    private static void Require(bool condition, string message)
+    {
+        if (!condition)
+            throw new InvalidOperationException(message);
+    }
+
+    private class Ending : IDisposable
+    {
+        private readonly Action end;
+        public Ending(Action end) { this.end = end; }
+        public void Dispose() { end(); }
     }
 }
