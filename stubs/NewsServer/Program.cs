@@ -196,9 +196,14 @@ namespace NewsServer
             string lang = code[0];
             if (code.Length == 3 && code[2] != "0" && Category(code[2]) != null)
                 return (string)Category(code[2])["Names"][lang];
-            string list = code[1] == "BLSH" ? "PZ" : code[1] == "EARLYBIRD" ? "EarlyBird" : code[1] == "STRATEGY" ? "Strategy"
-                        : code[1] == "MARKETS" ? "Markets" : "TopNews";
-            return (string)data["Lists"][list]?[lang] ?? string.Join("-", code);
+            return (string)data["Lists"][ListOf(code[1])]?[lang] ?? string.Join("-", code);
+        }
+
+        /// <summary>The list an authCode's middle part names (BLSH is PZ; anything else not named is TopNews).</summary>
+        static string ListOf(string segment)
+        {
+            return segment == "BLSH" ? "PZ" : segment == "EARLYBIRD" ? "EarlyBird" : segment == "STRATEGY" ? "Strategy"
+                 : segment == "MARKETS" ? "Markets" : "TopNews";
         }
 
         JObject Category(string id)
@@ -220,10 +225,10 @@ namespace NewsServer
             string[] c = code.Split('-');
             if (!s.User["authCodes"].Any(g => (string)g == code) || c.Length < 2)
                 return Status("13");
-            string codeList = c[1] == "BLSH" ? "PZ" : c[1] == "EARLYBIRD" ? "EarlyBird" : c[1] == "STRATEGY" ? "Strategy" : null;
+            string codeList = ListOf(c[1]);
             // a granted code of another list (e.g. SC-TOPNEWS sent for PanZhong) opens nothing here;
             // list null: the early-bird/strategy content call, which takes either of those codes
-            if (codeList == null || (list != null ? codeList != list : codeList == "PZ"))
+            if (list != null ? codeList != list : codeList != "EarlyBird" && codeList != "Strategy")
                 return Status("13");
             account = (string)s.User["loginAccount"];
             allowed = Select(c[0], codeList, codeList == "PZ" && c.Length == 3 && c[2] != "0" ? c[2] : null);

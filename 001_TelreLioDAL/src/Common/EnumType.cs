@@ -74,11 +74,11 @@ namespace TelreLio.Common
         }
 
         /// <summary>
-        /// 接口返回的状态码及其提示，按语言（默认为当前语言）
+        /// 接口返回的状态码及其提示，按当前语言
         /// </summary>
-        public static Dictionary<string, string> GetInterfaceStatus(string language = null)
+        public static Dictionary<string, string> GetInterfaceStatus()
         {
-            language = language ?? CommonAuth.Language;
+            string language = CommonAuth.Language;
             Dictionary<string, string> status = new Dictionary<string, string>();
             if (language == Language.EN.ToString())
             {
