@@ -109,6 +109,7 @@ namespace Tests
             Assert.Equal(3, Count(p => p.AddW("hits", 2, DbType.Int32, SqlOperator.MoreThanOrEqual)));
             Assert.Equal(2, Count(p => p.AddW("hits", 2, DbType.Int32, SqlOperator.LessThanOrEqual)));
             Assert.Equal(2, Count(p => p.AddW("hits", "1,4", SqlOperator.In)));
+            Assert.Equal(2, Count(p => p.AddW("ids", "1,4", "pick", "hits", SqlOperator.In)));
             // one group is OR'ed inside and AND'ed with the rest
             Assert.Equal(2, Count(p =>
             {

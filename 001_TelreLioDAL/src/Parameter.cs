@@ -409,7 +409,7 @@ namespace TelreLio.DAL
                         }
                         else if (t.SqlOperator == SqlOperator.In)
                         {
-                            str.AppendFormat(" OR {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), t.Value);
+                            str.AppendFormat(" OR {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), string.Format("({0})", t.Value));
                         }
                         else
                         {
