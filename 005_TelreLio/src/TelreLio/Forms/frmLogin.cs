@@ -32,7 +32,7 @@ namespace TelreLio
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
 
-            string iniLanguage = new IniFile(Constants.INI_CONFIG_PATH).IniReadValue("LoginWindow", "Language");
+            string iniLanguage = CommonFunction.GetIniConfigValue("LoginWindow", "Language");
             CommonAuth.Language = Array.IndexOf(languages, iniLanguage) > -1 ? iniLanguage : EnumType.Language.SC.ToString();
             AddTitleBar(LanguageText("Log in", "用户登录", "用戶登錄"));
 
