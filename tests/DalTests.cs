@@ -42,21 +42,28 @@ namespace Tests
             Assert.Equal(1, Insert("a", 1));
             Assert.Equal(2, Insert("b", 5));
             Assert.Equal(3, Insert("c", 9));
+            Parameter ins = new Parameter();
+            ins.Add("title", "d");
+            Assert.Equal("d", ins["title"]);
+            Assert.Equal(4, db.ExecuteInsert(ins.GetInsertSQL("news"), ins));
 
             Parameter up = new Parameter();
             up.Add("title", "big");
             up.AddW("hits", 4, DbType.Int32, SqlOperator.MoreThan);
             Assert.Equal(2, db.ExecuteNonQuery(up.GetUpdateSQL("news"), up));
 
-            Assert.Equal(3, db.ExecuteDataTable("select * from news", null).Rows.Count);
+            Assert.Equal(4, db.ExecuteDataTable("select * from news", null).Rows.Count);
             Assert.Equal("a", db.ExecuteDataRow("select title from news order by id", null)["title"]);
             Assert.Null(db.ExecuteDataRow("select title from news where id = 99", null));
             Assert.Equal(2L, db.ExecuteScalar("select count(*) from news where title = 'big'", null));
 
+            Parameter none = new Parameter();
+            none.AddW("title", "");
+            Assert.Equal(0, db.ExecuteNonQuery(none.GetDeleteSQL("news"), none));
             Parameter del = new Parameter();
             del.AddW("title", "big");
             Assert.Equal(2, db.ExecuteNonQuery(del.GetDeleteSQL("news"), del));
-            Assert.Equal(1L, db.ExecuteScalar("select count(*) from news", null));
+            Assert.Equal(2L, db.ExecuteScalar("select count(*) from news", null));
         }
 
         [Fact]
@@ -72,6 +79,7 @@ namespace Tests
             string missing = Path.Combine(Path.GetTempPath(), "missing-" + Guid.NewGuid().ToString("N") + ".db");
             Assert.ThrowsAny<Exception>(() => new DBControler(missing));
             Assert.False(File.Exists(missing));
+            Assert.Equal(1L, new DBControler().dbunit.ExecuteScalar("select 1", null));
         }
 
         [Fact]
@@ -110,6 +118,8 @@ namespace Tests
             Assert.Equal(2, Count(p => p.AddW("hits", 2, DbType.Int32, SqlOperator.LessThanOrEqual)));
             Assert.Equal(2, Count(p => p.AddW("hits", "1,4", SqlOperator.In)));
             Assert.Equal(2, Count(p => p.AddW("ids", "1,4", "pick", "hits", SqlOperator.In)));
+            Assert.Equal(2, Count(p => p.AddW("title", "pear,apple", SqlOperator.In)));
+            Assert.Equal(2, Count(p => p.AddW("names", "pear,apple", "pick", "title", SqlOperator.In)));
             // one group is OR'ed inside and AND'ed with the rest
             Assert.Equal(2, Count(p =>
             {

@@ -68,8 +68,8 @@ namespace TelreLio.DAL
         {
             // FailIfMissing makes Open throw when the file does not exist instead of creating an
             // empty database; CreateDataBase creates it first. With the parameterless constructor
-            // the file name is empty.
-            string sqlConnectstr = string.Format("Data Source={0};Pooling=true;FailIfMissing=true", _file);
+            // there is no file and the database is an in-memory one.
+            string sqlConnectstr = string.Format("Data Source={0};Pooling=true;FailIfMissing=true", string.IsNullOrEmpty(_file) ? ":memory:" : _file);
             db_conn = new SQLiteConnection(sqlConnectstr);
         }
 
@@ -379,6 +379,13 @@ namespace TelreLio.DAL
                     // must match its numbering.
                     p.Direction = (ParameterDirection)param.InOut;
                     cmd.Parameters.Add(p);
+                    //In条件的每一项单独绑定,名称与Parameter.GetWhereSQL写入的一致
+                    if (param.SqlOperator == SqlOperator.In)
+                    {
+                        string[] values = Convert.ToString(param.Value).Split(',');
+                        for (int i = 0; i < values.Length; i++)
+                            cmd.Parameters.Add(new SQLiteParameter(param.ParameterName + "_" + i, values[i].Trim()));
+                    }
 
                 }
             }

@@ -340,7 +340,8 @@ namespace TelreLio.DAL
         private SqlOperator mSqlOperator;
         /// <summary>
         /// Among these fields, only the name, value, DbType, size and direction are copied onto
-        /// SQLite parameters when a command is built.
+        /// SQLite parameters when a command is built; an In condition's operator also splits its
+        /// value into one parameter per item.
         /// </summary>
         private bool _ExcludeIfEmpty = false;
         private ParaType _ParaType;

@@ -218,7 +218,7 @@ namespace TelreLio.DAL
                     for (int i = 0; i < this.arrParamList.Count; i++)
                     {
                         ParameterData tempValue = this.arrParamList[i];
-                        if (tempValue.ParameterName == ParamName)
+                        if (tempValue.ParameterName == "@" + ParamName.Trim())
                         {
                             return tempValue.Value;
                         }
@@ -297,13 +297,15 @@ namespace TelreLio.DAL
             public string GetInsertSQL(string tbName)
             {
                 string strSQL = string.Empty;
-                strSQL = string.Format("INSERT INTO {0} SET {1}  ", tbName, GetSetStr());
+                strSQL = GetInsertValue(tbName);
 
                 return strSQL;
             }
             public string GetDeleteSQL(string tbName)
             {
                 string strSQL = string.Empty;
+                //删除时空值条件不排除,否则条件只剩1=1,整表被删
+                this.arrParamList.ForEach(p => p.ExcludeIfEmpty = false);
                 strSQL = string.Format("DELETE FROM  {0} {1}  ", tbName, GetWhereSQL());
 
                 return strSQL;
@@ -358,7 +360,7 @@ namespace TelreLio.DAL
                     }
                     else if (t.SqlOperator == SqlOperator.In)
                     {
-                        str.AppendFormat(" AND {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), string.Format("({0})", t.Value));
+                        str.AppendFormat(" AND {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), GetInParameterNames(t));
                     }
                     else
                     {
@@ -369,6 +371,14 @@ namespace TelreLio.DAL
                 strWhere += str.ToString();
 
                 return strWhere;
+            }
+            /// <summary>
+            /// In条件:逗号分隔的值每项一个参数(@参数名_序号),由DBEngine.BuilldParameter绑定
+            /// </summary>
+            private string GetInParameterNames(ParameterData t)
+            {
+                string[] values = Convert.ToString(t.Value).Split(',');
+                return string.Format("({0})", string.Join(",", values.Select((v, i) => t.ParameterName + "_" + i)));
             }
             /// <summary>
             /// 创建组条件
@@ -409,7 +419,7 @@ namespace TelreLio.DAL
                         }
                         else if (t.SqlOperator == SqlOperator.In)
                         {
-                            str.AppendFormat(" OR {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), string.Format("({0})", t.Value));
+                            str.AppendFormat(" OR {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), GetInParameterNames(t));
                         }
                         else
                         {

@@ -21,7 +21,7 @@ namespace TelreLio.DAL
             try
             {
                 //获取userData
-                string loginStr = string.Format("loginid={0}&password={1}&language={2}&tokenExpires={3}", userName, HttpUtility.UrlEncode(pwd),type, 24 * 60 * 60);
+                string loginStr = string.Format("loginid={0}&password={1}&language={2}&tokenExpires={3}", HttpUtility.UrlEncode(userName), HttpUtility.UrlEncode(pwd), HttpUtility.UrlEncode(type), 24 * 60 * 60);
                 string link = url + "Interface/UserHandler.ashx?opType=UserLogin&" + loginStr;
                 rValue = CommonFunction.GetHttpRequest(link);
                 
