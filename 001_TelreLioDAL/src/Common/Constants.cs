@@ -68,11 +68,13 @@ namespace TelreLio.Common
                     return;
 
 
-                //下载覆盖
+                //下载覆盖:先下载到临时文件,下载失败时本地的更新程序不被删除
                 try
                 {
                     WebClient myWebclient = new WebClient();
-                    myWebclient.DownloadFile(new Uri(string.Format("{0}/{1}", UPDATE_URL, UPDATER_EXE_NAME)), localUpdater);
+                    myWebclient.DownloadFile(new Uri(string.Format("{0}/{1}", UPDATE_URL, UPDATER_EXE_NAME)), localUpdater + ".tmp");
+                    File.Copy(localUpdater + ".tmp", localUpdater, true);
+                    File.Delete(localUpdater + ".tmp");
                 }
                 catch { }
             }
