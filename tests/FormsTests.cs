@@ -207,6 +207,16 @@ public class FormsTests : IDisposable
         Assert.NotEmpty(Titles());
     }
 
+    [Theory]
+    [InlineData("SC")]
+    [InlineData("TC")]
+    [InlineData("EN")]
+    public void Menu_PerLanguage_EntriesNameTheLanguagesTables(string language)
+    {
+        Assert.All(MenuTools.GetRigthMenu(language).Where(m => m.TableName != null),
+            m => Assert.EndsWith("_" + language.ToLowerInvariant(), m.TableName));
+    }
+
     [Fact]
     public void Lists_EveryMenuEntryShowsItsList()
     {

@@ -208,7 +208,7 @@ namespace TelreLio.Common
             Item.Id = EnumType.ListType.TopNews.ToString();
             Item.ListType = EnumType.ListType.TopNews.ToString();
             Item.Name = "TC-TOPNEWS";
-            Item.TableName = "zzdjc_sc";
+            Item.TableName = "zzdjc_tc";
             menuList.Add(Item);
             Item = new MenuModel();
             Item.Text = "盤中信息(W)";
@@ -376,7 +376,7 @@ namespace TelreLio.Common
             Item.Id = EnumType.ListType.TopNews.ToString();
             Item.ListType = EnumType.ListType.TopNews.ToString();
             Item.Name = "EN-TOPNEWS";
-            Item.TableName = "zzdjc_tc";
+            Item.TableName = "zzdjc_en";
             menuList.Add(Item);
             Item = new MenuModel();
             Item.Text = "Buy-Low-Sell-High(W)";
