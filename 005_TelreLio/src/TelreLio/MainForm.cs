@@ -1545,8 +1545,8 @@ namespace TelreLio
                         IHTMLDOMChildrenCollection childNodes = parentNode.childNodes as IHTMLDOMChildrenCollection;
                         foreach (IHTMLDOMNode node6 in childNodes)
                         {
-                            string str4 = node6.nodeValue.ToString();
-                            if (!str4.Contains(strName) || str4.Equals(str2))
+                            string str4 = Convert.ToString(node6.nodeValue);
+                            if ((node6.nodeType != 3) || !str4.Contains(strName) || str4.Equals(str2))
                             {
                                 continue;
                             }
