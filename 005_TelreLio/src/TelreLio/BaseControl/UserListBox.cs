@@ -86,13 +86,16 @@ namespace TelreLio.BaseControl
                 int leftTitle = r.Left + 30;
                 Font title = new Font("微软雅黑", 11, FontStyle.Bold);
                 Font sub = new Font("微软雅黑", 9);
-                g.DrawString(Items[i].Title, title, new SolidBrush(Color.Black),
+                g.DrawString(Items[i].Title, title, Brushes.Black,
                     new Rectangle(leftTitle, r.Top + 5, r.Width - r.X - 40, 0), format);
                 SizeF titleSize = g.MeasureString(Items[i].Title, title, r.Width - r.X - 40, format);
 
                 float titleHeight = titleSize.Height;
-                g.DrawString(Items[i].Mac, sub, new SolidBrush(Color.FromArgb(128, 128, 128)),
+                g.DrawString(Items[i].Mac, sub, Brushes.Gray,
                     leftTitle, r.Top + (float)titleHeight + 5);
+                format.Dispose();
+                title.Dispose();
+                sub.Dispose();
 
                 if (Items[i].Image != null)
                 {
@@ -125,6 +128,9 @@ namespace TelreLio.BaseControl
                 SizeF titleSize = e.Graphics.MeasureString(Items[e.Index].Title, title, r.Width - r.X - 60, format);
                 SizeF subSize = e.Graphics.MeasureString(Items[e.Index].Mac, sub, r.Width - r.X - 60, format);
                 e.ItemHeight = Convert.ToInt32(titleSize.Height + subSize.Height + 10);
+                format.Dispose();
+                title.Dispose();
+                sub.Dispose();
             }
         }
         protected override void OnDrawItem(DrawItemEventArgs e)
