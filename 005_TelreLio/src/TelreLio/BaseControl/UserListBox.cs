@@ -143,6 +143,7 @@ namespace TelreLio.BaseControl
             ListBoxItem item = (ListBoxItem)SelectedItem;
             if (item != null)
             {
+                Image image = item.Image;
                 if (ListType == EnumType.ListType.PZ.ToString())
                 {
                     item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "pzread.png");
@@ -162,6 +163,10 @@ namespace TelreLio.BaseControl
                 else if (ListType == EnumType.ListType.Markets.ToString())//中间
                 {
                     item.Image = Image.FromFile(Application.StartupPath + "/Images/" + "marread.png");
+                }
+                if (image != null && image != item.Image)
+                {
+                    image.Dispose();
                 }
             }
             this.Invalidate();
