@@ -548,7 +548,7 @@ namespace TelreLio
                         str4 = text.Substring(startIndex, keyword.Length);
                         if (strArray[i] != "")
                         {
-                            IHTMLDOMNode newChild = document.createTextNode(strArray[i]);
+                            IHTMLDOMNode newChild = document.createTextNode(text.Substring(startIndex - strArray[i].Length, strArray[i].Length));
                             parentNode.insertBefore(newChild, node);
                         }
                         IHTMLDOMNode node3 = document.createTextNode(str4);
@@ -558,10 +558,11 @@ namespace TelreLio
                         style.backgroundColor = "yellow";
                         node4.appendChild(node3);
                         parentNode.insertBefore(node4, node);
+                        startIndex += str3.Length;
                     }
                     if (strArray[strArray.Length - 1] != "")
                     {
-                        IHTMLDOMNode node5 = document.createTextNode(strArray[strArray.Length - 1]);
+                        IHTMLDOMNode node5 = document.createTextNode(text.Substring(startIndex));
                         parentNode.insertBefore(node5, node);
                     }
                     parentNode.removeChild(node);
