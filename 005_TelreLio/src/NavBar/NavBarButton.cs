@@ -55,7 +55,8 @@ namespace NavBar
             Point[] arrow = _ownerGroup.GroupState == NavGroupState.collapse
                 ? new Point[] { new Point(cx - 5, cy - 3), new Point(cx + 5, cy - 3), new Point(cx, cy + 3) }
                 : new Point[] { new Point(cx - 5, cy + 3), new Point(cx + 5, cy + 3), new Point(cx, cy - 3) };
-            g.FillPolygon(new SolidBrush(_isHover ? ColorTranslator.FromHtml("#ff8400") : Color.White), arrow);
+            using (SolidBrush brush = new SolidBrush(_isHover ? ColorTranslator.FromHtml("#ff8400") : Color.White))
+                g.FillPolygon(brush, arrow);
         }
 
         public void DoClick()

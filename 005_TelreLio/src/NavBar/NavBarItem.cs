@@ -139,24 +139,29 @@ namespace NavBar
             SizeF size = e.Graphics.MeasureString(this.Text, font);
             if (!this._isEnable)
             {
-                graphics.FillRectangle(new SolidBrush(this._backcolor), display);
-                graphics.DrawString(this._text, font, new SolidBrush(Color.Gray), new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
+                using (SolidBrush brush = new SolidBrush(this._backcolor))
+                    graphics.FillRectangle(brush, display);
+                graphics.DrawString(this._text, font, Brushes.Gray, new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
             }
             else if (this.IsSelected)
             {
-                graphics.FillRectangle(new SolidBrush(this._selectcolor), display);
-                graphics.DrawString(this._text, font, new SolidBrush(Color.White), new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
+                using (SolidBrush brush = new SolidBrush(this._selectcolor))
+                    graphics.FillRectangle(brush, display);
+                graphics.DrawString(this._text, font, Brushes.White, new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
             }
             else if (this.isHover)
             {
-                graphics.FillRectangle(new SolidBrush(this._hovercolor), display);
-                graphics.DrawString(this._text, font, new SolidBrush(Color.White), new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
+                using (SolidBrush brush = new SolidBrush(this._hovercolor))
+                    graphics.FillRectangle(brush, display);
+                graphics.DrawString(this._text, font, Brushes.White, new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
             }
             else
             {
-                graphics.FillRectangle(new SolidBrush(this._backcolor), display);
-                graphics.DrawString(this._text, font, new SolidBrush(Color.White), new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
+                using (SolidBrush brush = new SolidBrush(this._backcolor))
+                    graphics.FillRectangle(brush, display);
+                graphics.DrawString(this._text, font, Brushes.White, new Point(0x2d, (display.Height - ((int)size.Height)) / 2));
             }
+            font.Dispose();
         }
 
         public NavBarItem(NavGroup ownergroup)

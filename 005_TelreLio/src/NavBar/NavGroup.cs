@@ -296,19 +296,22 @@ namespace NavBar
             if (_isEnable)
             {
                 if (_isSelected)
-                    e.Graphics.FillRectangle(new SolidBrush(_selectcolor), _titleRectangle);
+                    using (SolidBrush brush = new SolidBrush(_selectcolor))
+                        e.Graphics.FillRectangle(brush, _titleRectangle);
                 else
                 {
                     if (isHover)
-                        e.Graphics.FillRectangle(new SolidBrush(_hovercolor), _titleRectangle);
+                        using (SolidBrush brush = new SolidBrush(_hovercolor))
+                            e.Graphics.FillRectangle(brush, _titleRectangle);
                     else
-                        e.Graphics.FillRectangle(new SolidBrush(_backcolor), _titleRectangle);
+                        using (SolidBrush brush = new SolidBrush(_backcolor))
+                            e.Graphics.FillRectangle(brush, _titleRectangle);
                 }
                 #region 绘制是否新内容
                 if (_hadnew)
                 {
                     // A 10px dot centred on the title bar, e.g. title height 50 gives y 20.
-                    e.Graphics.FillEllipse(new SolidBrush( Color.Red), new Rectangle(10, (_titleHeight- 10)/2, 10, 10) );
+                    e.Graphics.FillEllipse(Brushes.Red, new Rectangle(10, (_titleHeight- 10)/2, 10, 10) );
                 }
                 #endregion
                 // The text starts at x 30, clear of the dot at x 10 to 20, and is centred
@@ -318,7 +321,8 @@ namespace NavBar
             }
             else
             {
-                e.Graphics.FillRectangle(new SolidBrush(_backcolor), _titleRectangle);
+                using (SolidBrush brush = new SolidBrush(_backcolor))
+                    e.Graphics.FillRectangle(brush, _titleRectangle);
                 e.Graphics.DrawString(_title, titleFont, Brushes.Gray, 30f,
                 _titleRectangle.Top + (_titleRectangle.Height - titleSize.Height) / 2f);
             }
@@ -327,6 +331,8 @@ namespace NavBar
             Pen p = new Pen(ColorTranslator.FromHtml("#506478"), 1.6f);
             // Width-1 and height-1 keep the border inside the control.
             e.Graphics.DrawRectangle(p, new Rectangle(0, 0, Width - 1, _titleHeight - 1));
+            p.Dispose();
+            titleFont.Dispose();
             #region 按钮的绘制
             if (Items.Count > 0)
             {
