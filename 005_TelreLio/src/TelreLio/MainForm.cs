@@ -527,6 +527,7 @@ namespace TelreLio
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
             ImageDrawRect.DrawRect(graphics, Properties.Resources.main_light_bkg_top123, bounds, Rectangle.FromLTRB(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height), 1, 1);
+            bitmap.Dispose();
         }
 
         private void HilightText(HTMLDocument document, IHTMLDOMNode node, string keyword)
@@ -662,12 +663,16 @@ namespace TelreLio
 
         private void imgClose_MouseLeave(object sender, EventArgs e)
         {
+            Image image = this.imgClose.BackgroundImage;
             this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/close1.png");
+            image.Dispose();
         }
 
         private void imgClose_MouseMove(object sender, MouseEventArgs e)
         {
+            Image image = this.imgClose.BackgroundImage;
             this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/close2.png");
+            image.Dispose();
         }
 
         private void imgMax_Click(object sender, EventArgs e)
@@ -694,12 +699,16 @@ namespace TelreLio
 
         private void imgMax_MouseLeave(object sender, EventArgs e)
         {
+            Image image = this.imgMax.BackgroundImage;
             this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/max1.png");
+            image.Dispose();
         }
 
         private void imgMax_MouseMove(object sender, MouseEventArgs e)
         {
+            Image image = this.imgMax.BackgroundImage;
             this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/max2.png");
+            image.Dispose();
         }
 
         private void imgMin_Click(object sender, EventArgs e)
@@ -718,12 +727,16 @@ namespace TelreLio
 
         private void imgMin_MouseLeave(object sender, EventArgs e)
         {
+            Image image = this.imgMin.BackgroundImage;
             this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/min1.png");
+            image.Dispose();
         }
 
         private void imgMin_MouseMove(object sender, MouseEventArgs e)
         {
+            Image image = this.imgMin.BackgroundImage;
             this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/min2.png");
+            image.Dispose();
         }
 
         private void panel1_MouseDown(object sender, MouseEventArgs e)
