@@ -416,7 +416,7 @@ namespace TelreLio
             }
             else
             {
-                string remarks = newsMdl.Remarks;
+                string remarks = (newsMdl != null) ? newsMdl.Remarks : null;
                 if (!string.IsNullOrEmpty(remarks))
                 {
                     Dictionary<string, string> dictionary2 = EnumType.GetInterfaceStatus();
@@ -2285,7 +2285,7 @@ namespace TelreLio
                     MenuModel model3 = this.groupList[i];
                     if (model3.IsEnable)
                     {
-                        this.ListType = model3.Id;
+                        this.ListType = model3.ListType;
                         CommonAuth.AuthCode = model3.Name;
                         this.bar_Menu.SelectItemValue = new NavValues(i, -1);
                         break;
@@ -2298,7 +2298,7 @@ namespace TelreLio
                             MenuModel model4 = model3.childList[j];
                             if (model4.IsEnable)
                             {
-                                this.ListType = model3.Id;
+                                this.ListType = model3.ListType;
                                 CommonAuth.AuthCode = model3.Name;
                                 this.bar_Menu.SelectItemValue = new NavValues(i, j);
                                 flag = true;
@@ -2326,7 +2326,7 @@ namespace TelreLio
                     if (model.ListType == EnumType.ListType.PZ.ToString())
                     {
                         set = this.listBll.GetPZMaxId(model.Name);
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str))
@@ -2339,7 +2339,7 @@ namespace TelreLio
                     else if (model.ListType == EnumType.ListType.EarlyBird.ToString())
                     {
                         set = this.listBll.GetZzdMaxId(model.Name);
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str3 = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str3))
@@ -2352,7 +2352,7 @@ namespace TelreLio
                     else if (model.ListType == EnumType.ListType.Strategy.ToString())
                     {
                         set = this.listBll.GetJcMaxId(model.Name);
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str4 = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str4))
@@ -2365,7 +2365,7 @@ namespace TelreLio
                     else if (model.ListType == EnumType.ListType.Markets.ToString())
                     {
                         set = this.listBll.GetMarketMaxId();
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str4 = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str4))
