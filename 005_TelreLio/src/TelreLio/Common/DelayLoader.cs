@@ -79,8 +79,9 @@ namespace TelreLio.Common
 
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                Logs.WriteLog(exception);
             }
             finally
             {
