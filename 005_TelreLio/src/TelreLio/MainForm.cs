@@ -416,7 +416,7 @@ namespace TelreLio
             }
             else
             {
-                string remarks = newsMdl.Remarks;
+                string remarks = (newsMdl != null) ? newsMdl.Remarks : null;
                 if (!string.IsNullOrEmpty(remarks))
                 {
                     Dictionary<string, string> dictionary2 = EnumType.GetInterfaceStatus();
@@ -527,6 +527,7 @@ namespace TelreLio
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
             ImageDrawRect.DrawRect(graphics, Properties.Resources.main_light_bkg_top123, bounds, Rectangle.FromLTRB(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height), 1, 1);
+            bitmap.Dispose();
         }
 
         private void HilightText(HTMLDocument document, IHTMLDOMNode node, string keyword)
@@ -548,7 +549,7 @@ namespace TelreLio
                         str4 = text.Substring(startIndex, keyword.Length);
                         if (strArray[i] != "")
                         {
-                            IHTMLDOMNode newChild = document.createTextNode(strArray[i]);
+                            IHTMLDOMNode newChild = document.createTextNode(text.Substring(startIndex - strArray[i].Length, strArray[i].Length));
                             parentNode.insertBefore(newChild, node);
                         }
                         IHTMLDOMNode node3 = document.createTextNode(str4);
@@ -558,10 +559,11 @@ namespace TelreLio
                         style.backgroundColor = "yellow";
                         node4.appendChild(node3);
                         parentNode.insertBefore(node4, node);
+                        startIndex += str3.Length;
                     }
                     if (strArray[strArray.Length - 1] != "")
                     {
-                        IHTMLDOMNode node5 = document.createTextNode(strArray[strArray.Length - 1]);
+                        IHTMLDOMNode node5 = document.createTextNode(text.Substring(startIndex));
                         parentNode.insertBefore(node5, node);
                     }
                     parentNode.removeChild(node);
@@ -661,12 +663,16 @@ namespace TelreLio
 
         private void imgClose_MouseLeave(object sender, EventArgs e)
         {
+            Image image = this.imgClose.BackgroundImage;
             this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/close1.png");
+            image.Dispose();
         }
 
         private void imgClose_MouseMove(object sender, MouseEventArgs e)
         {
+            Image image = this.imgClose.BackgroundImage;
             this.imgClose.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/close2.png");
+            image.Dispose();
         }
 
         private void imgMax_Click(object sender, EventArgs e)
@@ -693,12 +699,16 @@ namespace TelreLio
 
         private void imgMax_MouseLeave(object sender, EventArgs e)
         {
+            Image image = this.imgMax.BackgroundImage;
             this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/max1.png");
+            image.Dispose();
         }
 
         private void imgMax_MouseMove(object sender, MouseEventArgs e)
         {
+            Image image = this.imgMax.BackgroundImage;
             this.imgMax.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/max2.png");
+            image.Dispose();
         }
 
         private void imgMin_Click(object sender, EventArgs e)
@@ -717,12 +727,16 @@ namespace TelreLio
 
         private void imgMin_MouseLeave(object sender, EventArgs e)
         {
+            Image image = this.imgMin.BackgroundImage;
             this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/min1.png");
+            image.Dispose();
         }
 
         private void imgMin_MouseMove(object sender, MouseEventArgs e)
         {
+            Image image = this.imgMin.BackgroundImage;
             this.imgMin.BackgroundImage = Image.FromFile(Application.StartupPath + @"/Images/min2.png");
+            image.Dispose();
         }
 
         private void panel1_MouseDown(object sender, MouseEventArgs e)
@@ -1545,8 +1559,8 @@ namespace TelreLio
                         IHTMLDOMChildrenCollection childNodes = parentNode.childNodes as IHTMLDOMChildrenCollection;
                         foreach (IHTMLDOMNode node6 in childNodes)
                         {
-                            string str4 = node6.nodeValue.ToString();
-                            if (!str4.Contains(strName) || str4.Equals(str2))
+                            string str4 = Convert.ToString(node6.nodeValue);
+                            if ((node6.nodeType != 3) || !str4.Contains(strName) || str4.Equals(str2))
                             {
                                 continue;
                             }
@@ -2271,7 +2285,7 @@ namespace TelreLio
                     MenuModel model3 = this.groupList[i];
                     if (model3.IsEnable)
                     {
-                        this.ListType = model3.Id;
+                        this.ListType = model3.ListType;
                         CommonAuth.AuthCode = model3.Name;
                         this.bar_Menu.SelectItemValue = new NavValues(i, -1);
                         break;
@@ -2284,7 +2298,7 @@ namespace TelreLio
                             MenuModel model4 = model3.childList[j];
                             if (model4.IsEnable)
                             {
-                                this.ListType = model3.Id;
+                                this.ListType = model3.ListType;
                                 CommonAuth.AuthCode = model3.Name;
                                 this.bar_Menu.SelectItemValue = new NavValues(i, j);
                                 flag = true;
@@ -2312,7 +2326,7 @@ namespace TelreLio
                     if (model.ListType == EnumType.ListType.PZ.ToString())
                     {
                         set = this.listBll.GetPZMaxId(model.Name);
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str))
@@ -2325,7 +2339,7 @@ namespace TelreLio
                     else if (model.ListType == EnumType.ListType.EarlyBird.ToString())
                     {
                         set = this.listBll.GetZzdMaxId(model.Name);
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str3 = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str3))
@@ -2338,7 +2352,7 @@ namespace TelreLio
                     else if (model.ListType == EnumType.ListType.Strategy.ToString())
                     {
                         set = this.listBll.GetJcMaxId(model.Name);
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str4 = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str4))
@@ -2351,7 +2365,7 @@ namespace TelreLio
                     else if (model.ListType == EnumType.ListType.Markets.ToString())
                     {
                         set = this.listBll.GetMarketMaxId();
-                        if ((set != null) && (set.Tables[0].Rows.Count > 0))
+                        if ((set != null) && (set.Tables[0].Rows.Count > 0) && set.Tables[0].Columns.Contains("CreateTime"))
                         {
                             string str4 = set.Tables[0].Rows[0]["CreateTime"].ToString();
                             if (!string.IsNullOrEmpty(str4))
