@@ -136,7 +136,7 @@ namespace Tests
         [Fact]
         public void PictureTagFitsItsMergedCellAndATwoRowBlockKeepsItsMergedRows()
         {
-            string tmp = Template("merged.xlsx", "M", "{Order.Photo#}||", "||", "{#start(Items)}||", "{Name}||", "{Qty}||", "{#end}||", "end|x|");
+            string tmp = Template("merged.xlsx", "M", "{Order.Photo#}||", "||", "{#start(Items)}||", "{Name}||", "{Qty}||", "{#end}||", "end|x|", "{#start(Empty)}||", "{Text}|y|", "{#end}||");
             using (ExcelPackage p = new ExcelPackage(new FileInfo(tmp)))
             {
                 p.Workbook.Worksheets["M"].Cells["A1:B2"].Merge = true;
@@ -154,8 +154,8 @@ namespace Tests
             {
                 ExcelWorksheet ws = p.Workbook.Worksheets["M"];
                 Assert.Equal(new[] { "A1:B2", "A3:B3", "A5:B5" }, ws.MergedCells.Where(m => m != null).OrderBy(m => m).ToArray());
-                // a body of two rows, its tags in the first column
-                Assert.Equal(new object[] { "Pen", 3, "Ink", 12, "end" }, Enumerable.Range(3, 5).Select(r => ws.Cells[r, 1].Value is double d ? (int)d : ws.Cells[r, 1].Value).ToArray());
+                // a body of two rows, its tags in the first column; the block after it finds its own rows
+                Assert.Equal(new object[] { "Pen", 3, "Ink", 12, "end", "", null }, Enumerable.Range(3, 7).Select(r => ws.Cells[r, 1].Value is double d ? (int)d : ws.Cells[r, 1].Value).ToArray());
                 Assert.Equal(1, ws.Drawings.Count);
                 Assert.True(ws.Drawings[0].To.Row <= 1 && ws.Drawings[0].To.Column <= 1, "the picture stays within A1:B2");
             }

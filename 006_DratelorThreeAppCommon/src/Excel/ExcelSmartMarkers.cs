@@ -500,10 +500,10 @@ namespace Dratelor.ThreeApp.Common.Excel
                             }
                         }
                         // rowCoefficient shifts later tags' template row indexes onto export rows.
-                        // Each list adds items - 1, and the two deleted markers take off 2. For a
-                        // one-row body with 3 items that is +2 - 2 = 0, which matches the 2 rows
-                        // inserted and the 2 deleted.
-                        rowCoefficient += items - 1;
+                        // Each list adds (items - 1) * rowCount, and the two deleted markers take
+                        // off 2. For a one-row body with 3 items that is +2 - 2 = 0, which matches
+                        // the 2 rows inserted and the 2 deleted.
+                        rowCoefficient += (items - 1) * rowCount;
                     }
                     else if (null == propertyObj)
                     {
