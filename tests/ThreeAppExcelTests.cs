@@ -250,6 +250,13 @@ namespace Tests
             new ExcelSmartMarkers().Print(tmp, printed, Bill());
             Assert.True(File.Exists(printed));
             Assert.Contains("Ink\t12\t否", File.ReadAllLines(job));
+
+            // a later sheet of the template
+            string two = Template("two-sheets.xlsx", "First", "a|b", "Second", "No|{Order.No}", "By|{Order.Customer.Name}");
+            new ExcelSmartMarkers().PrintView(two, view, 1, 0, Bill());
+            Assert.Equal("SO-17", Read(view, "Second", 1, 2)[0, 1]);
+            new ExcelSmartMarkers().Print(two, printed, 1, 0, Bill());
+            Assert.Contains("By\t张三", File.ReadAllLines(job));
         }
     }
 }

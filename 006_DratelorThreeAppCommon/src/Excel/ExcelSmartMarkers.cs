@@ -74,10 +74,10 @@ namespace Dratelor.ThreeApp.Common.Excel
                 return;
             Workbook exportBook = new Workbook();
             Worksheet exportSheet = null;
-            if (sheetIndex > templateBook.Worksheets.Count)
+            if (sheetIndex >= exportBook.Worksheets.Count)
             {
                 int index = 0;
-                for (int i = templateBook.Worksheets.Count; i < sheetIndex; i++)
+                for (int i = exportBook.Worksheets.Count; i <= sheetIndex; i++)
                     index = exportBook.Worksheets.Add();
                 exportSheet = exportBook.Worksheets[index];
             }
@@ -176,10 +176,10 @@ namespace Dratelor.ThreeApp.Common.Excel
                 return sr;
             Workbook exportBook = new Workbook();
             Worksheet exportSheet = null;
-            if (sheetIndex > templateBook.Worksheets.Count)
+            if (sheetIndex >= exportBook.Worksheets.Count)
             {
                 int index = 0;
-                for (int i = templateBook.Worksheets.Count; i < sheetIndex; i++)
+                for (int i = exportBook.Worksheets.Count; i <= sheetIndex; i++)
                     index = exportBook.Worksheets.Add();
                 exportSheet = exportBook.Worksheets[index];
             }
