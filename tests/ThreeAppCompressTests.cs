@@ -69,6 +69,21 @@ namespace Tests
         }
 
         [Fact]
+        public void UnzipsAnEntryWhoseFolderHasNoEntryOfItsOwn()
+        {
+            string zip = Path.Combine(dir, "plain.zip");
+            using (ZipOutputStream zs = new ZipOutputStream(File.Create(zip)))
+            {
+                zs.PutNextEntry(new ZipEntry("top/sub/c.txt"));
+                zs.Write(new byte[] { 67 }, 0, 1);
+            }
+            string outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outDir);
+            Assert.True(new Compress().UnZip(zip, outDir));
+            Assert.Equal("C", File.ReadAllText(Path.Combine(outDir, "top", "sub", "c.txt")));
+        }
+
+        [Fact]
         public void UnzipRefusesAnEntryOutsideTheTargetFolder()
         {
             string zip = Path.Combine(dir, "evil.zip");

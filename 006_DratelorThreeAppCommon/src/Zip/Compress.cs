@@ -256,8 +256,9 @@ namespace Dratelor.ThreeApp.Common.Zip
                             continue;
                         }
 
-                        // Existing files are overwritten. The parent directory must already exist,
-                        // from an earlier directory entry or the target folder.
+                        // Existing files are overwritten. The parent directory is created when the
+                        // archive has no entry of its own for it.
+                        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
                         using (FileStream streamWriter = File.Create(path))
                         {
                             int size = 2048;
