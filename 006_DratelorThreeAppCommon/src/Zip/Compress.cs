@@ -141,7 +141,7 @@ namespace Dratelor.ThreeApp.Common.Zip
 
                         // Copies in _read_len slices; the last slice is sized to what remains,
                         // e.g. 250 MB gives 100, 100 and 50 MB.
-                        for (int i = 0; i < file_length; i += _read_len)
+                        for (long i = 0; i < file_length; i += _read_len)
                         {
                             if (file_length < i + _read_len) data = new byte[file_length - i];
                             fs.Read(data, 0, data.Length);
@@ -364,7 +364,7 @@ namespace Dratelor.ThreeApp.Common.Zip
                 byte[] data = new byte[_read_len];
                 long file_length = fs.Length;
 
-                for (int i = 0; i < file_length; i += _read_len)
+                for (long i = 0; i < file_length; i += _read_len)
                 {
                     if (file_length < i + _read_len) data = new byte[file_length - i];
                     fs.Read(data, 0, data.Length);
@@ -480,7 +480,7 @@ namespace Dratelor.ThreeApp.Common.Zip
                     zip_os.PutNextEntry(ze);
 
                     long file_length = fs.Length;
-                    for (int i = 0; i < file_length; i += _read_len)
+                    for (long i = 0; i < file_length; i += _read_len)
                     {
                         if (file_length < i + _read_len) data = new byte[file_length - i];
                         fs.Read(data, 0, data.Length);
