@@ -147,6 +147,7 @@ namespace Dratelor.ThreeApp.Common.Zip
                             fs.Read(data, 0, data.Length);
                             zip_os.Write(data, 0, data.Length);
                         }
+                        fs.Close();
                     }
                 }
                 result = true;
@@ -486,8 +487,9 @@ namespace Dratelor.ThreeApp.Common.Zip
                         fs.Read(data, 0, data.Length);
                         zip_os.Write(data, 0, data.Length);
                     }
+                    fs.Close();
                 }
-                // Files are closed only after this loop; subfolders are handled after the finally
+                // Each file is closed after its copy; subfolders are handled after the finally
                 // block, outside the try.
                 result = true;
             }
