@@ -101,6 +101,15 @@ namespace Tests
         }
 
         [Fact]
+        public void CommonTextPrintKeepsEachTagsFormatAndColumn()
+        {
+            // Rate after a right-aligned tag
+            string text = new CommonTextPrint().FillDataToTmpstring("{Amount_R2}|{Rate}\r\nEnd", NewBill(), null, true);
+
+            Assert.Equal("1,234.50|12.5\r\nEnd", text);
+        }
+
+        [Fact]
         public void PrintTextPrintFillsAndPrintsThroughTextPrintDll()
         {
             string job = Path.Combine(Path.GetTempPath(), "TextPrint.out");

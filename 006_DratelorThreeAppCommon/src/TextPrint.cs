@@ -398,6 +398,7 @@ namespace Dratelor.ThreeApp.Common
                         else
                         {
                             string t_str = key.Trim().TrimStart('{').TrimEnd('}');//去掉标签首尾的括号
+                            isright = false;//每个标签重新判断是否右对齐
 
 
                             string regexstr = string.Format(@"_R(\d+)$");
