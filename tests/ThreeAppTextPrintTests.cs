@@ -103,10 +103,12 @@ namespace Tests
         [Fact]
         public void CommonTextPrintKeepsEachTagsFormatAndColumn()
         {
-            // Rate after a right-aligned tag
-            string text = new CommonTextPrint().FillDataToTmpstring("{Amount_R2}|{Rate}\r\nEnd", NewBill(), null, true);
+            // Rate after a right-aligned tag; No at the line's start, 8 wide, written without its spaces
+            Dictionary<string, string> widths = new Dictionary<string, string> { { "No", "0,8" } };
 
-            Assert.Equal("1,234.50|12.5\r\nEnd", text);
+            string text = new CommonTextPrint().FillDataToTmpstring("{Amount_R2}|{Rate}\r\n{No}|\r\nEnd", NewBill(), widths, true);
+
+            Assert.Equal("1,234.50|12.5\r\nB-17，a |\r\nEnd", text);
         }
 
         [Fact]

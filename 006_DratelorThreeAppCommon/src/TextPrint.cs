@@ -590,9 +590,8 @@ namespace Dratelor.ThreeApp.Common
                                     }
                                     newrow = newrow.Replace(tagkey, txt);
                                     // Falls back to replacing the bare tag when the padded form
-                                    // was not present. The check is > 0, so a tag at column 0 is
-                                    // skipped here.
-                                    if (newrow.IndexOf(key) > 0)
+                                    // was not present.
+                                    if (newrow.IndexOf(key) > -1)
                                         newrow = newrow.Replace(key, txt);
                                 }
                             }
