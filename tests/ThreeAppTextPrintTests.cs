@@ -103,12 +103,15 @@ namespace Tests
         [Fact]
         public void CommonTextPrintKeepsEachTagsFormatAndColumn()
         {
-            // Rate after a right-aligned tag; No at the line's start, 8 wide, written without its spaces
-            Dictionary<string, string> widths = new Dictionary<string, string> { { "No", "0,8" } };
+            Bill bill = NewBill();
+            bill.my_company.name_cn = "ACME-CO";
+            // Rate after a right-aligned tag; No at the line's start, 8 wide, written without its spaces;
+            // the name from column 5, 4 wide: the rest goes on a row below as wide as its line, at column 5
+            Dictionary<string, string> widths = new Dictionary<string, string> { { "No", "0,8" }, { "my_company.name_cn", "5,4" } };
 
-            string text = new CommonTextPrint().FillDataToTmpstring("{Amount_R2}|{Rate}\r\n{No}|\r\nEnd", NewBill(), widths, true);
+            string text = new CommonTextPrint().FillDataToTmpstring("{Amount_R2}|{Rate}\r\n{No}|\r\nRef: {my_company.name_cn}|Tel: 5550123|\r\nEnd", bill, widths, true);
 
-            Assert.Equal("1,234.50|12.5\r\nB-17，a |\r\nEnd", text);
+            Assert.Equal("1,234.50|12.5\r\nB-17，a |\r\nRef: ACME|Tel: 5550123|\r\n" + "     -CO ".PadRight(23) + "\r\nEnd", text);
         }
 
         [Fact]

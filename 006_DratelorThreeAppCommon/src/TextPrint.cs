@@ -564,7 +564,7 @@ namespace Dratelor.ThreeApp.Common
                                         // keeps what follows start+wide. The bound check above
                                         // lets arr[j + 1] be one past the end when arr.Length
                                         // equals j + 1.
-                                        arr[j + 1] = bSubstring(arr[j + 1], start) + strNewLine + arr[j + 1].Replace(bSubstring(arr[j + 1], start + wide), "");//数据源行第一个[
+                                        arr[j + 1] = bSubstring(arr[j + 1], start) + strNewLine + arr[j + 1].Substring(Math.Min(arr[j + 1].Length, bSubstring(arr[j + 1], start + wide).Length));//数据源行第一个[
                                         newrow = string.Join(splitstr[0], arr);
                                     }
                                 }
@@ -786,9 +786,8 @@ namespace Dratelor.ThreeApp.Common
         public static string bSubstring(string s, int length, bool trim = true)
         {
             string newstr = s;
-            // Null, empty or whitespace input always comes back as a single space, never as the
-            // input itself.
-            if(string.IsNullOrWhiteSpace(s)) return " ";
+            // Null or empty input always comes back as a single space, never as the input itself.
+            if(string.IsNullOrEmpty(s)) return " ";
             byte[] bytes = Encoding.Unicode.GetBytes(s);
             int n = 0;//表示当前的字节数
             int i = 0;
