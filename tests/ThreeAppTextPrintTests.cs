@@ -119,14 +119,14 @@ namespace Tests
         {
             string job = Path.Combine(Path.GetTempPath(), "TextPrint.out");
             File.Delete(job);
-            string tmp = Template("No:{No}\nTABLE_BODY_BEGIN[items]\n{#ROW}.{Name} {Price}\nTABLE_BODY_END\nSign:{Signer}");
+            string tmp = Template("No:{No}\nTABLE_BODY_BEGIN[items]\n{#ROW}.{Name} {Price}\nTABLE_BODY_END\nSign:{Signer}\n\nEnd");
             PrintTextPrint print = new PrintTextPrint();
             print.Init(800, 3000, 500);
             print.OnGetSpecialValue += (sender, e) => e.tag == "Signer" ? "王" : null;
 
             print.Print(tmp, NewBill());
 
-            Assert.Equal(new[] { "PrintFile 800 3000 500", "No:B-17，a", "1.Pen 3.5", "2.Notebook 12", "Sign:王" }, Printed(job));
+            Assert.Equal(new[] { "PrintFile 800 3000 500", "No:B-17，a", "1.Pen 3.5", "2.Notebook 12", "Sign:王", "", "End" }, Printed(job));
         }
     }
 }

@@ -248,14 +248,16 @@ namespace Dratelor.ThreeApp.Common.Print
                         }
                     }
                 }
-                result = result.Replace(tag, c_result);
+                // The line break after the placeholder is the TABLE_BODY_END line's own, so it
+                // goes with the placeholder; each row keeps the line break before its END marker.
+                result = result.Replace(tag + "\r\n", c_result).Replace(tag, c_result);
             }
             
             #endregion
 
-            // Removes marker words left over from the table markup and collapses one level of
-            // blank lines created where table blocks were removed.
-            result = result.Replace("TABLE_BODY_BEGIN", "").Replace("TABLE_BODY_END", "").Replace("\r\n\r\n", "\r\n");
+            // Removes marker words left over from the table markup, TABLE_BODY_BEGIN with the
+            // line break of its own line; the template's blank lines stay as written.
+            result = result.Replace("TABLE_BODY_BEGIN\r\n", "").Replace("TABLE_BODY_BEGIN", "").Replace("TABLE_BODY_END", "");
             return result;
             #endregion
         }
