@@ -1393,6 +1393,7 @@ namespace Dratelor.ThreeApp.Common.Excel
                 Bitmap bitMap = new Bitmap(ms);
                 width = bitMap.Width;
                 height = bitMap.Height;
+                bitMap.Dispose();
                 // The row and column grow to the image size plus 2 px so the picture, set 1 px in,
                 // fits inside the borders. Every other cell in that row and column takes the new
                 // size too.
@@ -1437,6 +1438,7 @@ namespace Dratelor.ThreeApp.Common.Excel
                 //原图片大小
                 double width = bitMap.Width;
                 double height = bitMap.Height;
+                bitMap.Dispose();
                 //单元格大小
                 double cellWidth = GetWidth(sheet, cell) - 2;
                 double cellHeight = GetHeight(sheet, cell) - 2;
