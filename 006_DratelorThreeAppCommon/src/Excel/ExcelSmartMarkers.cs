@@ -1188,8 +1188,8 @@ namespace Dratelor.ThreeApp.Common.Excel
                         // handler supplies the value. Picture tags such as "Photo#" always end up
                         // here, because '#' and '@' cannot be part of a property name.
                         // ExcelTagName carries the name with those suffixes trimmed. If there is
-                        // no handler, or the handler throws, the object reached so far is
-                        // returned.
+                        // no handler, the object reached so far is returned; if the handler
+                        // throws, the error is logged and null is returned.
                         try
                         {
                             if (null != OnReplaceExcelTag)
@@ -1205,7 +1205,11 @@ namespace Dratelor.ThreeApp.Common.Excel
                                 propertyValue = e.Value;
                             }
                         }
-                        catch (Exception) { }
+                        catch (Exception ex)
+                        {
+                            LogHelper.Error(ex);
+                            propertyValue = null;
+                        }
                         break;
                     }
                     propertyValue = pInfo.GetValue(propertyValue, null);
