@@ -526,10 +526,9 @@ namespace Dratelor.ThreeApp.Common
                                         {
                                             iposition = GetStringLength(bSubstring(txt, wide * (s + 1)));//每次新行的长度
                                         }
-                                        // The slice is taken by removing the prefix text by string
-                                        // replace, so a prefix that also appears later in the
-                                        // value removes that text too.
-                                        string strNewLine = bSubstring(txt, wide + iposition).Replace(bSubstring(txt, iposition), "");//本段的内容
+                                        // The slice is the text after the prefix of iposition
+                                        // columns, up to wide columns further.
+                                        string strNewLine = bSubstring(txt, wide + iposition).Substring(bSubstring(txt, iposition).Length);//本段的内容
 
 
                                         // trim_step is shared by every tag on this template line,
