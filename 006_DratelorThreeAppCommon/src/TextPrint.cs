@@ -501,10 +501,10 @@ namespace Dratelor.ThreeApp.Common
 
                                 if (length > wide)//如果元数据项长度大于该项指定长度
                                 {
-                                    // Count of extra lines to spill onto, roughly ceil((length -
-                                    // wide) / wide) by rounding with +0.5. Example: length 25,
-                                    // wide 10 gives Round(2.0) = 2 extra lines.
-                                    int actionNums = (int)Math.Round((((length * 1.0) - (wide * 1.0)) / (wide * 1.0) + 0.5), 0);//一条长行一共分几段
+                                    // Count of extra lines to spill onto, ceil((length - wide) /
+                                    // wide). Example: length 25, wide 10 gives 2 extra lines, and
+                                    // length 40 gives 3.
+                                    int actionNums = (int)Math.Ceiling(((length * 1.0) - (wide * 1.0)) / (wide * 1.0));//一条长行一共分几段
 
 
                                     string strfirtlength = bSubstring(txt, wide); //每条长段的第一段
