@@ -101,18 +101,32 @@ namespace Tests
         }
 
         [Fact]
+        public void CommonTextPrintKeepsEachTagsFormatAndColumn()
+        {
+            Bill bill = NewBill();
+            bill.my_company.name_cn = "ACME-CO";
+            // Rate after a right-aligned tag; No at the line's start, 8 wide, written without its spaces;
+            // the name from column 5, 4 wide: the rest goes on a row below as wide as its line, at column 5
+            Dictionary<string, string> widths = new Dictionary<string, string> { { "No", "0,8" }, { "my_company.name_cn", "5,4" } };
+
+            string text = new CommonTextPrint().FillDataToTmpstring("{Amount_R2}|{Rate}\r\n{No}|\r\nRef: {my_company.name_cn}|Tel: 5550123|\r\nEnd", bill, widths, true);
+
+            Assert.Equal("1,234.50|12.5\r\nB-17，a |\r\nRef: ACME|Tel: 5550123|\r\n" + "     -CO ".PadRight(23) + "\r\nEnd", text);
+        }
+
+        [Fact]
         public void PrintTextPrintFillsAndPrintsThroughTextPrintDll()
         {
             string job = Path.Combine(Path.GetTempPath(), "TextPrint.out");
             File.Delete(job);
-            string tmp = Template("No:{No}\nTABLE_BODY_BEGIN[items]\n{#ROW}.{Name} {Price}\nTABLE_BODY_END\nSign:{Signer}");
+            string tmp = Template("No:{No}\nTABLE_BODY_BEGIN[items]\n{#ROW}.{Name} {Price}\nTABLE_BODY_END\nSign:{Signer}\n\nEnd");
             PrintTextPrint print = new PrintTextPrint();
             print.Init(800, 3000, 500);
             print.OnGetSpecialValue += (sender, e) => e.tag == "Signer" ? "王" : null;
 
             print.Print(tmp, NewBill());
 
-            Assert.Equal(new[] { "PrintFile 800 3000 500", "No:B-17，a", "1.Pen 3.5", "2.Notebook 12", "Sign:王" }, Printed(job));
+            Assert.Equal(new[] { "PrintFile 800 3000 500", "No:B-17，a", "1.Pen 3.5", "2.Notebook 12", "Sign:王", "", "End" }, Printed(job));
         }
     }
 }

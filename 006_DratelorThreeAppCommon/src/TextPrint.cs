@@ -398,6 +398,7 @@ namespace Dratelor.ThreeApp.Common
                         else
                         {
                             string t_str = key.Trim().TrimStart('{').TrimEnd('}');//去掉标签首尾的括号
+                            isright = false;//每个标签重新判断是否右对齐
 
 
                             string regexstr = string.Format(@"_R(\d+)$");
@@ -500,10 +501,10 @@ namespace Dratelor.ThreeApp.Common
 
                                 if (length > wide)//如果元数据项长度大于该项指定长度
                                 {
-                                    // Count of extra lines to spill onto, roughly ceil((length -
-                                    // wide) / wide) by rounding with +0.5. Example: length 25,
-                                    // wide 10 gives Round(2.0) = 2 extra lines.
-                                    int actionNums = (int)Math.Round((((length * 1.0) - (wide * 1.0)) / (wide * 1.0) + 0.5), 0);//一条长行一共分几段
+                                    // Count of extra lines to spill onto, ceil((length - wide) /
+                                    // wide). Example: length 25, wide 10 gives 2 extra lines, and
+                                    // length 40 gives 3.
+                                    int actionNums = (int)Math.Ceiling(((length * 1.0) - (wide * 1.0)) / (wide * 1.0));//一条长行一共分几段
 
 
                                     string strfirtlength = bSubstring(txt, wide); //每条长段的第一段
@@ -525,10 +526,9 @@ namespace Dratelor.ThreeApp.Common
                                         {
                                             iposition = GetStringLength(bSubstring(txt, wide * (s + 1)));//每次新行的长度
                                         }
-                                        // The slice is taken by removing the prefix text by string
-                                        // replace, so a prefix that also appears later in the
-                                        // value removes that text too.
-                                        string strNewLine = bSubstring(txt, wide + iposition).Replace(bSubstring(txt, iposition), "");//本段的内容
+                                        // The slice is the text after the prefix of iposition
+                                        // columns, up to wide columns further.
+                                        string strNewLine = bSubstring(txt, wide + iposition).Substring(bSubstring(txt, iposition).Length);//本段的内容
 
 
                                         // trim_step is shared by every tag on this template line,
@@ -563,7 +563,7 @@ namespace Dratelor.ThreeApp.Common
                                         // keeps what follows start+wide. The bound check above
                                         // lets arr[j + 1] be one past the end when arr.Length
                                         // equals j + 1.
-                                        arr[j + 1] = bSubstring(arr[j + 1], start) + strNewLine + arr[j + 1].Replace(bSubstring(arr[j + 1], start + wide), "");//数据源行第一个[
+                                        arr[j + 1] = bSubstring(arr[j + 1], start) + strNewLine + arr[j + 1].Substring(Math.Min(arr[j + 1].Length, bSubstring(arr[j + 1], start + wide).Length));//数据源行第一个[
                                         newrow = string.Join(splitstr[0], arr);
                                     }
                                 }
@@ -589,9 +589,8 @@ namespace Dratelor.ThreeApp.Common
                                     }
                                     newrow = newrow.Replace(tagkey, txt);
                                     // Falls back to replacing the bare tag when the padded form
-                                    // was not present. The check is > 0, so a tag at column 0 is
-                                    // skipped here.
-                                    if (newrow.IndexOf(key) > 0)
+                                    // was not present.
+                                    if (newrow.IndexOf(key) > -1)
                                         newrow = newrow.Replace(key, txt);
                                 }
                             }
@@ -786,9 +785,8 @@ namespace Dratelor.ThreeApp.Common
         public static string bSubstring(string s, int length, bool trim = true)
         {
             string newstr = s;
-            // Null, empty or whitespace input always comes back as a single space, never as the
-            // input itself.
-            if(string.IsNullOrWhiteSpace(s)) return " ";
+            // Null or empty input always comes back as a single space, never as the input itself.
+            if(string.IsNullOrEmpty(s)) return " ";
             byte[] bytes = Encoding.Unicode.GetBytes(s);
             int n = 0;//表示当前的字节数
             int i = 0;

@@ -74,10 +74,10 @@ namespace Dratelor.ThreeApp.Common.Excel
                 return;
             Workbook exportBook = new Workbook();
             Worksheet exportSheet = null;
-            if (sheetIndex > templateBook.Worksheets.Count)
+            if (sheetIndex >= exportBook.Worksheets.Count)
             {
                 int index = 0;
-                for (int i = templateBook.Worksheets.Count; i < sheetIndex; i++)
+                for (int i = exportBook.Worksheets.Count; i <= sheetIndex; i++)
                     index = exportBook.Worksheets.Add();
                 exportSheet = exportBook.Worksheets[index];
             }
@@ -176,10 +176,10 @@ namespace Dratelor.ThreeApp.Common.Excel
                 return sr;
             Workbook exportBook = new Workbook();
             Worksheet exportSheet = null;
-            if (sheetIndex > templateBook.Worksheets.Count)
+            if (sheetIndex >= exportBook.Worksheets.Count)
             {
                 int index = 0;
-                for (int i = templateBook.Worksheets.Count; i < sheetIndex; i++)
+                for (int i = exportBook.Worksheets.Count; i <= sheetIndex; i++)
                     index = exportBook.Worksheets.Add();
                 exportSheet = exportBook.Worksheets[index];
             }
@@ -500,10 +500,10 @@ namespace Dratelor.ThreeApp.Common.Excel
                             }
                         }
                         // rowCoefficient shifts later tags' template row indexes onto export rows.
-                        // Each list adds items - 1, and the two deleted markers take off 2. For a
-                        // one-row body with 3 items that is +2 - 2 = 0, which matches the 2 rows
-                        // inserted and the 2 deleted.
-                        rowCoefficient += items - 1;
+                        // Each list adds (items - 1) * rowCount, and the two deleted markers take
+                        // off 2. For a one-row body with 3 items that is +2 - 2 = 0, which matches
+                        // the 2 rows inserted and the 2 deleted.
+                        rowCoefficient += (items - 1) * rowCount;
                     }
                     else if (null == propertyObj)
                     {
@@ -1188,8 +1188,8 @@ namespace Dratelor.ThreeApp.Common.Excel
                         // handler supplies the value. Picture tags such as "Photo#" always end up
                         // here, because '#' and '@' cannot be part of a property name.
                         // ExcelTagName carries the name with those suffixes trimmed. If there is
-                        // no handler, or the handler throws, the object reached so far is
-                        // returned.
+                        // no handler, the object reached so far is returned; if the handler
+                        // throws, the error is logged and null is returned.
                         try
                         {
                             if (null != OnReplaceExcelTag)
@@ -1205,7 +1205,11 @@ namespace Dratelor.ThreeApp.Common.Excel
                                 propertyValue = e.Value;
                             }
                         }
-                        catch (Exception) { }
+                        catch (Exception ex)
+                        {
+                            LogHelper.Error(ex);
+                            propertyValue = null;
+                        }
                         break;
                     }
                     propertyValue = pInfo.GetValue(propertyValue, null);
@@ -1393,6 +1397,7 @@ namespace Dratelor.ThreeApp.Common.Excel
                 Bitmap bitMap = new Bitmap(ms);
                 width = bitMap.Width;
                 height = bitMap.Height;
+                bitMap.Dispose();
                 // The row and column grow to the image size plus 2 px so the picture, set 1 px in,
                 // fits inside the borders. Every other cell in that row and column takes the new
                 // size too.
@@ -1437,6 +1442,7 @@ namespace Dratelor.ThreeApp.Common.Excel
                 //原图片大小
                 double width = bitMap.Width;
                 double height = bitMap.Height;
+                bitMap.Dispose();
                 //单元格大小
                 double cellWidth = GetWidth(sheet, cell) - 2;
                 double cellHeight = GetHeight(sheet, cell) - 2;

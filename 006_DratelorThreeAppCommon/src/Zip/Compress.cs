@@ -141,12 +141,13 @@ namespace Dratelor.ThreeApp.Common.Zip
 
                         // Copies in _read_len slices; the last slice is sized to what remains,
                         // e.g. 250 MB gives 100, 100 and 50 MB.
-                        for (int i = 0; i < file_length; i += _read_len)
+                        for (long i = 0; i < file_length; i += _read_len)
                         {
                             if (file_length < i + _read_len) data = new byte[file_length - i];
                             fs.Read(data, 0, data.Length);
                             zip_os.Write(data, 0, data.Length);
                         }
+                        fs.Close();
                     }
                 }
                 result = true;
@@ -256,8 +257,9 @@ namespace Dratelor.ThreeApp.Common.Zip
                             continue;
                         }
 
-                        // Existing files are overwritten. The parent directory must already exist,
-                        // from an earlier directory entry or the target folder.
+                        // Existing files are overwritten. The parent directory is created when the
+                        // archive has no entry of its own for it.
+                        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
                         using (FileStream streamWriter = File.Create(path))
                         {
                             int size = 2048;
@@ -363,7 +365,7 @@ namespace Dratelor.ThreeApp.Common.Zip
                 byte[] data = new byte[_read_len];
                 long file_length = fs.Length;
 
-                for (int i = 0; i < file_length; i += _read_len)
+                for (long i = 0; i < file_length; i += _read_len)
                 {
                     if (file_length < i + _read_len) data = new byte[file_length - i];
                     fs.Read(data, 0, data.Length);
@@ -479,14 +481,15 @@ namespace Dratelor.ThreeApp.Common.Zip
                     zip_os.PutNextEntry(ze);
 
                     long file_length = fs.Length;
-                    for (int i = 0; i < file_length; i += _read_len)
+                    for (long i = 0; i < file_length; i += _read_len)
                     {
                         if (file_length < i + _read_len) data = new byte[file_length - i];
                         fs.Read(data, 0, data.Length);
                         zip_os.Write(data, 0, data.Length);
                     }
+                    fs.Close();
                 }
-                // Files are closed only after this loop; subfolders are handled after the finally
+                // Each file is closed after its copy; subfolders are handled after the finally
                 // block, outside the try.
                 result = true;
             }
