@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Data.SqlClient;
@@ -382,9 +383,8 @@ namespace TelreLio.DAL
                     //In条件的每一项单独绑定,名称与Parameter.GetWhereSQL写入的一致
                     if (param.SqlOperator == SqlOperator.In)
                     {
-                        string[] values = Convert.ToString(param.Value).Split(',');
-                        for (int i = 0; i < values.Length; i++)
-                            cmd.Parameters.Add(new SQLiteParameter(param.ParameterName + "_" + i, values[i].Trim()));
+                        foreach (KeyValuePair<string, string> item in param.GetInParameters())
+                            cmd.Parameters.Add(new SQLiteParameter(item.Key, item.Value));
                     }
 
                 }

@@ -1,4 +1,7 @@
 using TelreLio;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -455,6 +458,15 @@ namespace TelreLio.DAL
         {
             get { return this._IsUseWhere; }
             set { this._IsUseWhere = value; }
+        }
+
+        /// <summary>
+        /// In条件:逗号分隔的值每项一个参数(@参数名_序号),Parameter写入其名称,DBEngine绑定其值
+        /// </summary>
+        public List<KeyValuePair<string, string>> GetInParameters()
+        {
+            string[] values = Convert.ToString(this._Value).Split(',');
+            return values.Select((v, i) => new KeyValuePair<string, string>(this._ParameterName + "_" + i, v.Trim())).ToList();
         }
     }
 }

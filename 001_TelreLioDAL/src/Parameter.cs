@@ -360,7 +360,7 @@ namespace TelreLio.DAL
                     }
                     else if (t.SqlOperator == SqlOperator.In)
                     {
-                        str.AppendFormat(" AND {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), GetInParameterNames(t));
+                        str.AppendFormat(" AND {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), string.Format("({0})", string.Join(",", t.GetInParameters().Select(p => p.Key))));
                     }
                     else
                     {
@@ -371,14 +371,6 @@ namespace TelreLio.DAL
                 strWhere += str.ToString();
 
                 return strWhere;
-            }
-            /// <summary>
-            /// In条件:逗号分隔的值每项一个参数(@参数名_序号),由DBEngine.BuilldParameter绑定
-            /// </summary>
-            private string GetInParameterNames(ParameterData t)
-            {
-                string[] values = Convert.ToString(t.Value).Split(',');
-                return string.Format("({0})", string.Join(",", values.Select((v, i) => t.ParameterName + "_" + i)));
             }
             /// <summary>
             /// 创建组条件
@@ -419,7 +411,7 @@ namespace TelreLio.DAL
                         }
                         else if (t.SqlOperator == SqlOperator.In)
                         {
-                            str.AppendFormat(" OR {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), GetInParameterNames(t));
+                            str.AppendFormat(" OR {0} {1} {2}", t.FieldName, ConvertSqlOperator(t.SqlOperator), string.Format("({0})", string.Join(",", t.GetInParameters().Select(p => p.Key))));
                         }
                         else
                         {

@@ -72,9 +72,10 @@ namespace TelreLio.Common
                 try
                 {
                     WebClient myWebclient = new WebClient();
-                    myWebclient.DownloadFile(new Uri(string.Format("{0}/{1}", UPDATE_URL, UPDATER_EXE_NAME)), localUpdater + ".tmp");
-                    File.Copy(localUpdater + ".tmp", localUpdater, true);
-                    File.Delete(localUpdater + ".tmp");
+                    string downloadedUpdater = localUpdater + ".tmp";
+                    myWebclient.DownloadFile(new Uri(string.Format("{0}/{1}", UPDATE_URL, UPDATER_EXE_NAME)), downloadedUpdater);
+                    File.Copy(downloadedUpdater, localUpdater, true);
+                    File.Delete(downloadedUpdater);
                 }
                 catch { }
             }
